@@ -4,19 +4,20 @@ namespace Common.Define
     {
         public enum Side
         {
-            None = 0,
-            LeftSide,
-            RightSide,
+            NONE = 0,
+            Left,
+            RIGHT,
         }
 
         public enum BrainPower
         {
             None = 0,
-            Total,
-            Concentration,
-            Multitasking,
-            CognitiveControl,
-            Others,
+            TOTAL,
+            BLOCK,
+            ANALYSIS,
+            LOGIC,
+            OTHERS,
+            MAX = OTHERS,
         }
 
         public const int TOTAL_NUMBER_BY_SKIN_TYPE = 9;

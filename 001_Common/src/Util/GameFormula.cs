@@ -100,9 +100,9 @@ namespace Common.Util
         {
             int[] result = { 0, -1, 1 };
 
-            // The ROCK offsets cancel out. The +3 keeps the operand non-negative, because C# %
+            // The Rock offsets cancel out. The +3 keeps the operand non-negative, because C# %
             // keeps a negative sign and a negative index would throw.
-            int I = ((int)R-(int)GDE_RoShamBo.ROCK) - ((int)L - (int)GDE_RoShamBo.ROCK) + 3;
+            int I = ((int)R-(int)GDE_RoShamBo.Rock) - ((int)L - (int)GDE_RoShamBo.Rock) + 3;
             int J = I % 3;
 
             return result[J];
