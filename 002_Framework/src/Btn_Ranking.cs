@@ -1,11 +1,8 @@
 using UnityEngine;
 using DG.Tweening;
 using Framework.Manager.Sound;
-using Framework.Manager.Scene;
 using Framework.Manager.Resource;
-using Framework.Manager.Pool;
 using Framework.Core.UI;
-using Framework.Manager.Ads;
 using Framework.Plugin;
 
 /// <summary>

@@ -213,7 +213,7 @@ public class Comet : MonoBehaviour
     string GetRoShamBo() => RoShamBo switch
     {
         GDE_RoShamBo.Rock => "Comet_Img_RoShamBo_Ro",
-        GDE_RoShamBo.Scissors => "Comet_Img_RoShamBo_Sham",
+        GDE_RoShamBo.Scissor => "Comet_Img_RoShamBo_Sham",
         GDE_RoShamBo.Paper => "Comet_Img_RoShamBo_Bo",
         _ => string.Empty,
     };
@@ -222,7 +222,7 @@ public class Comet : MonoBehaviour
     string GetRoShamBoGlow() => RoShamBo switch
     {
         GDE_RoShamBo.Rock => "Comet_Img_RoShamBo_Ro_Glow",
-        GDE_RoShamBo.Scissors => "Comet_Img_RoShamBo_Sham_Glow",
+        GDE_RoShamBo.Scissor => "Comet_Img_RoShamBo_Sham_Glow",
         GDE_RoShamBo.Paper => "Comet_Img_RoShamBo_Bo_Glow",
         _ => string.Empty,
     };
@@ -241,7 +241,7 @@ public class Comet : MonoBehaviour
     // CreateInstance. 인스턴스 생성.
     public static Comet CreateInstance()
     {
-        GameObject cometPrefab = TSingleton<ResourceMgr>.Instance.Load<GameObject>(GameResKey.COMET_PREFAB, ResName: "Comet");
+        GameObject cometPrefab = TSingleton<ResourceMgr>.Instance.Load<GameObject>(GameResKey.COMET_PREFAB, assetName: "Comet");
 
         GameObject cometObj = Instantiate(cometPrefab);
 

@@ -85,7 +85,7 @@ public class GameFlow : MonoBehaviour
 
     private bool OnMultiCometRoShamBoResult(GDE_RoShamBo leftRoShamBo, GDE_RoShamBo rightRoShamBo)
     {
-        Comet leftComet = TInstance<ObjectControl>.Get().GetComet(DefineLib.Side.LEFT, true);
+        Comet leftComet = TInstance<ObjectControl>.Get().GetComet(DefineLib.Side.Left, true);
         Comet rightComet = TInstance<ObjectControl>.Get().GetComet(DefineLib.Side.RIGHT, true);
         // Both comets must be present; if either is missing nothing is judged and true is
         // returned.
@@ -110,9 +110,9 @@ public class GameFlow : MonoBehaviour
                 }
 
                 TInstance<ObjectControl>.Get().ReturnSparkEffect();
-                TInstance<ObjectControl>.Get().OnLaunchLaserBeam(DefineLib.Side.LEFT, leftComet);
+                TInstance<ObjectControl>.Get().OnLaunchLaserBeam(DefineLib.Side.Left, leftComet);
                 TInstance<ObjectControl>.Get().OnLaunchLaserBeam(DefineLib.Side.RIGHT, rightComet);
-                SetRoShamBoResult(DefineLib.Side.LEFT);
+                SetRoShamBoResult(DefineLib.Side.Left);
                 SetRoShamBoResult(DefineLib.Side.RIGHT);
                 // A pair win adds one combo, the same as a single hit.
                 TInstance<UserInfo>.Get().Combo++;                
@@ -204,14 +204,14 @@ public class GameFlow : MonoBehaviour
                             return TInstance<UserInfo>.Get().Combo >= challengeData.ClearParam;
                         }
 
-                    case GDE_ClearType.KILL:
+                    case GDE_ClearType.COMET:
                         {
                             return TInstance<UserInfo>.Get().DestoryCount >= challengeData.ClearParam;
                         }
 
                     // TIME challenges clear on the first hit after ElapsedTime reaches the target,
                     // not when the time itself is reached.
-                    case GDE_ClearType.TIME:
+                    case GDE_ClearType.ENDURE:
                         {
                             return TInstance<UserInfo>.Get().ElapsedTime >= challengeData.ClearParam;
                         }
@@ -450,13 +450,13 @@ public class GameFlow : MonoBehaviour
             if (true == GameFormula.CheckMultiComet(multiProb))
             {
                 TInstance<ObjectControl>.Get().OnSparkEffect();
-                TInstance<ObjectControl>.Get().RespawnComet(DefineLib.Side.LEFT, GameState, true);
+                TInstance<ObjectControl>.Get().RespawnComet(DefineLib.Side.Left, GameState, true);
                 TInstance<ObjectControl>.Get().RespawnComet(DefineLib.Side.RIGHT, GameState, true);
             }
             else
             {
                 // The upper bound is one past RIGHT, so LEFT and RIGHT can both be chosen.
-                comatSide = (DefineLib.Side)GameFormula.GetRandomValue((int)DefineLib.Side.LEFT, (int)DefineLib.Side.RIGHT + 1);
+                comatSide = (DefineLib.Side)GameFormula.GetRandomValue((int)DefineLib.Side.Left, (int)DefineLib.Side.RIGHT + 1);
                 TInstance<ObjectControl>.Get().RespawnComet(comatSide, GameState, false);
             }
         }

@@ -1,4 +1,3 @@
-using Framework.Core.SceneProcess;
 using Framework.Core.Util;
 using System;
 using UnityEngine;

@@ -161,7 +161,7 @@ public class ObjectControl : TInstance<ObjectControl>
 
         if (null != laserBeam)
         {
-            Vector3 launchPosition = side == DefineLib.Side.LEFT ? leftInterceptor.transform.position : rightInterceptor.transform.position;
+            Vector3 launchPosition = side == DefineLib.Side.Left ? leftInterceptor.transform.position : rightInterceptor.transform.position;
 
             laserBeam.SetLaserBeam();
             laserBeam.gameObject.SetActive(true);
@@ -238,7 +238,7 @@ public class ObjectControl : TInstance<ObjectControl>
         ReverseCometAppear(ref cometstate);
 
         // Any special flag makes the comet SP; only a comet with none is NOMAL.
-        GDE_CometType cometType = (cometstate.isHidden || cometstate.isRotate || cometstate.isReverse || cometstate.isStrong) ? GDE_CometType.SP : GDE_CometType.NOMAL;
+        GDE_CometType cometType = (cometstate.isHidden || cometstate.isRotate || cometstate.isReverse || cometstate.isStrong) ? GDE_CometType.Strong : GDE_CometType.Normal;
         GDE_CometColor cometColor = (GDE_CometColor)GameFormula.GetRandomValue(1, 4);
         GDE_RoShamBo cometShape = (GDE_RoShamBo)GameFormula.GetRandomValue(0, 3);
 
@@ -246,8 +246,8 @@ public class ObjectControl : TInstance<ObjectControl>
 
         if (null != respawncomet)
         {
-            Vector3 respawnPosition = side == DefineLib.Side.LEFT ? Define.LEFT_COMET_RESPAWN_POSITION : Define.RIGHT_COMET_RESPAWN_POSITION;
-            Vector3 goalPosition = side == DefineLib.Side.LEFT ? Define.LEFT_COMET_GOAL_POSITION : Define.RIGHT_COMET_GOAL_POSITION;
+            Vector3 respawnPosition = side == DefineLib.Side.Left ? Define.LEFT_COMET_RESPAWN_POSITION : Define.RIGHT_COMET_RESPAWN_POSITION;
+            Vector3 goalPosition = side == DefineLib.Side.Left ? Define.LEFT_COMET_GOAL_POSITION : Define.RIGHT_COMET_GOAL_POSITION;
 
             respawncomet.gameObject.SetActive(true);
             respawncomet.transform.position = TInstance<GameCamera>.Get().Cam.ViewportToWorldPoint(respawnPosition);
@@ -260,7 +260,7 @@ public class ObjectControl : TInstance<ObjectControl>
 
             // The queue order matches spawn order, which GetComet and IsNextMultiComet rely on to
             // pick the lane's front comet.
-            if (side == DefineLib.Side.LEFT)
+            if (side == DefineLib.Side.Left)
             {
                 leftCometQueue.Enqueue(respawncomet);
             }
@@ -401,7 +401,7 @@ public class ObjectControl : TInstance<ObjectControl>
     {
         switch (side)
         {
-            case DefineLib.Side.LEFT: return leftCometQueue.Count > 0 ? leftCometQueue.Peek().CometState.isMulti : false;
+            case DefineLib.Side.Left: return leftCometQueue.Count > 0 ? leftCometQueue.Peek().CometState.isMulti : false;
             case DefineLib.Side.RIGHT: return rightCometQueue.Count > 0 ? rightCometQueue.Peek().CometState.isMulti : false;
         }
 
@@ -416,7 +416,7 @@ public class ObjectControl : TInstance<ObjectControl>
     {
         switch (side)
         {
-            case DefineLib.Side.LEFT:
+            case DefineLib.Side.Left:
                 {
                     if (leftCometQueue.Count > 0)
                     {
@@ -443,7 +443,7 @@ public class ObjectControl : TInstance<ObjectControl>
     /// </summary>
     private float GetCometSpeed()
     {
-        if (TInstance<UserInfo>.Get().GameMode == GDE_GameMode.ChallengeMode)
+        if (TInstance<UserInfo>.Get().GameMode == GDE_GameMode.CHALLENGE)
         {
             GDS_ChallengeMode gds = Framework.Manager.GameData.GameDBMgr.Data.FindChallengeMode(TInstance<UserInfo>.Get().ChallengeStage, TInstance<UserInfo>.Get().ChallengeType);
 
@@ -462,7 +462,7 @@ public class ObjectControl : TInstance<ObjectControl>
     /// </summary>
     private float GetCometHiddenProb()
     {
-        if (TInstance<UserInfo>.Get().GameMode == GDE_GameMode.ChallengeMode)
+        if (TInstance<UserInfo>.Get().GameMode == GDE_GameMode.CHALLENGE)
         {
             GDS_ChallengeMode gds = Framework.Manager.GameData.GameDBMgr.Data.FindChallengeMode(TInstance<UserInfo>.Get().ChallengeStage, TInstance<UserInfo>.Get().ChallengeType);
 
@@ -478,7 +478,7 @@ public class ObjectControl : TInstance<ObjectControl>
 
     private float GetCometRotateProb()
     {
-        if (TInstance<UserInfo>.Get().GameMode == GDE_GameMode.ChallengeMode)
+        if (TInstance<UserInfo>.Get().GameMode == GDE_GameMode.CHALLENGE)
         {
             GDS_ChallengeMode gds = Framework.Manager.GameData.GameDBMgr.Data.FindChallengeMode(TInstance<UserInfo>.Get().ChallengeStage, TInstance<UserInfo>.Get().ChallengeType);
 
@@ -494,7 +494,7 @@ public class ObjectControl : TInstance<ObjectControl>
 
     private float GetCometStrongProb()
     {
-        if (TInstance<UserInfo>.Get().GameMode == GDE_GameMode.ChallengeMode)
+        if (TInstance<UserInfo>.Get().GameMode == GDE_GameMode.CHALLENGE)
         {
             GDS_ChallengeMode gds = Framework.Manager.GameData.GameDBMgr.Data.FindChallengeMode(TInstance<UserInfo>.Get().ChallengeStage, TInstance<UserInfo>.Get().ChallengeType);
 
@@ -510,7 +510,7 @@ public class ObjectControl : TInstance<ObjectControl>
 
     private float GetCometReverseProb()
     {
-        if (TInstance<UserInfo>.Get().GameMode == GDE_GameMode.ChallengeMode)
+        if (TInstance<UserInfo>.Get().GameMode == GDE_GameMode.CHALLENGE)
         {
             GDS_ChallengeMode gds = Framework.Manager.GameData.GameDBMgr.Data.FindChallengeMode(TInstance<UserInfo>.Get().ChallengeStage, TInstance<UserInfo>.Get().ChallengeType);
 
@@ -531,7 +531,7 @@ public class ObjectControl : TInstance<ObjectControl>
     /// </summary>
     private void ReverseCometAppear(ref DefineLib.CometState state)
     {
-        if (TInstance<UserInfo>.Get().GameMode == GDE_GameMode.ChallengeMode)
+        if (TInstance<UserInfo>.Get().GameMode == GDE_GameMode.CHALLENGE)
         {
             GDS_ChallengeMode gds = Framework.Manager.GameData.GameDBMgr.Data.FindChallengeMode(TInstance<UserInfo>.Get().ChallengeStage, TInstance<UserInfo>.Get().ChallengeType);
 

@@ -1,7 +1,6 @@
 using Common.Define;
 using DG.Tweening;
 using Framework.Core;
-using Framework.Core.SceneProcess;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -144,12 +143,12 @@ public class Tutorial : MonoBehaviour
             case Step.First:
                 RespawnComet(DefineLib.Side.Left, new DefineLib.CometState(),
                     Common.GameData.GDE_RoShamBo.Scissor, Common.GameData.GDE_RoShamBo.Rock,
-                    Common.GameData.GDE_CometType.Normal, Common.GameData.GDE_CometColor.GREEN);
+                    Common.GameData.GDE_CometType.Normal, Common.GameData.GDE_CometColor.Green);
                 break;
             case Step.Second:
-                RespawnComet(DefineLib.Side.Right, new DefineLib.CometState(),
+                RespawnComet(DefineLib.Side.RIGHT, new DefineLib.CometState(),
                     Common.GameData.GDE_RoShamBo.Rock, Common.GameData.GDE_RoShamBo.Paper,
-                    Common.GameData.GDE_CometType.Normal, Common.GameData.GDE_CometColor.Blue);
+                    Common.GameData.GDE_CometType.Normal, Common.GameData.GDE_CometColor.Purple);
                 break;
             case Step.Third:
                 {
@@ -158,11 +157,11 @@ public class Tutorial : MonoBehaviour
                     DefineLib.CometState state = new DefineLib.CometState();
                     RespawnComet(DefineLib.Side.Left, state
                         , Common.GameData.GDE_RoShamBo.Paper, Common.GameData.GDE_RoShamBo.Scissor,
-                        Common.GameData.GDE_CometType.Normal, Common.GameData.GDE_CometColor.Red);
+                        Common.GameData.GDE_CometType.Normal, Common.GameData.GDE_CometColor.Orange);
 
-                    RespawnComet(DefineLib.Side.Right, state
+                    RespawnComet(DefineLib.Side.RIGHT, state
                        , Common.GameData.GDE_RoShamBo.Scissor, Common.GameData.GDE_RoShamBo.Rock,
-                       Common.GameData.GDE_CometType.Normal, Common.GameData.GDE_CometColor.Red);
+                       Common.GameData.GDE_CometType.Normal, Common.GameData.GDE_CometColor.Orange);
                 }
                 break;
             case Step.Fourth:
@@ -174,7 +173,7 @@ public class Tutorial : MonoBehaviour
 
                     RespawnComet(DefineLib.Side.Left, state
                         , Common.GameData.GDE_RoShamBo.Rock, Common.GameData.GDE_RoShamBo.Paper,
-                        Common.GameData.GDE_CometType.Strong, Common.GameData.GDE_CometColor.GREEN);
+                        Common.GameData.GDE_CometType.Strong, Common.GameData.GDE_CometColor.Green);
                 }
                 break;
             case Step.Fifth:
@@ -183,9 +182,9 @@ public class Tutorial : MonoBehaviour
                 {
                     DefineLib.CometState state = new DefineLib.CometState();
                     state.isReverse = true;
-                    RespawnComet(DefineLib.Side.Right, state
+                    RespawnComet(DefineLib.Side.RIGHT, state
                         , Common.GameData.GDE_RoShamBo.Scissor, Common.GameData.GDE_RoShamBo.Paper,
-                        Common.GameData.GDE_CometType.Strong, Common.GameData.GDE_CometColor.Blue);
+                        Common.GameData.GDE_CometType.Strong, Common.GameData.GDE_CometColor.Purple);
                 }
                 break;
         }
@@ -208,7 +207,7 @@ public class Tutorial : MonoBehaviour
                 break;
             case Step.Second:
                 {
-                    RoShamBoResult(DefineLib.Side.Right, true);
+                    RoShamBoResult(DefineLib.Side.RIGHT, true);
 
                     currentStep = Step.Third;
                 }
@@ -218,7 +217,7 @@ public class Tutorial : MonoBehaviour
                     RoShamBoResult(DefineLib.Side.Left, true);
                     // Only the left shot respawns, so the next comets appear only once, after the
                     // left explosion.
-                    RoShamBoResult(DefineLib.Side.Right, false);
+                    RoShamBoResult(DefineLib.Side.RIGHT, false);
 
                     currentStep = Step.Fourth;
                 }
@@ -241,7 +240,7 @@ public class Tutorial : MonoBehaviour
                 break;
             case Step.Sixth:
                 {
-                    RoShamBoResult(DefineLib.Side.Right, false);
+                    RoShamBoResult(DefineLib.Side.RIGHT, false);
 
                     currentStep = Step.Seventh;
                 }
@@ -280,7 +279,7 @@ public class Tutorial : MonoBehaviour
             {
                 leftCometQueue.Enqueue(comet);
             }
-            else if (side == DefineLib.Side.Right)
+            else if (side == DefineLib.Side.RIGHT)
             {
                 rightCometQueue.Enqueue(comet);
             }
@@ -330,7 +329,7 @@ public class Tutorial : MonoBehaviour
                             {
                                 leftCometQueue.Enqueue(target);
                             }
-                            else if (side == DefineLib.Side.Right)
+                            else if (side == DefineLib.Side.RIGHT)
                             {
                                 rightCometQueue.Enqueue(target);
                             }

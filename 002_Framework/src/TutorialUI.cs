@@ -68,7 +68,7 @@ public class TutorialUI : MonoBehaviour
         {
             LeftRingEffects[Convert.ToInt32(roShambo)].SetActive(true);
         }
-        else if (side == DefineLib.Side.Right)
+        else if (side == DefineLib.Side.RIGHT)
         {
             RightRingEffects[Convert.ToInt32(roShambo)].SetActive(true);
         }

@@ -152,9 +152,9 @@ public class UIWindow_BrainPower : WindowBase
     {
         switch(brainPower)
         {
-            case DefineLib.BrainPower.BLOCK:    return Common.GameData.GDE_ChallengeType.BLOCK;
-            case DefineLib.BrainPower.ANALYSIS: return Common.GameData.GDE_ChallengeType.ANALYSIS;
-            case DefineLib.BrainPower.LOGIC:    return Common.GameData.GDE_ChallengeType.LOGIC;
+            case DefineLib.BrainPower.BLOCK:    return Common.GameData.GDE_ChallengeType.A;
+            case DefineLib.BrainPower.ANALYSIS: return Common.GameData.GDE_ChallengeType.B;
+            case DefineLib.BrainPower.LOGIC:    return Common.GameData.GDE_ChallengeType.C;
         }
 
         // Any value other than the three skills maps to NONE, so the success count asked for it

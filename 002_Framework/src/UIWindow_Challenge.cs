@@ -77,7 +77,7 @@ public class UIWindow_Challenge : WindowBase
         AttachComponent();
 
         // Paging starts on BLOCK, which matches screen ID 1 and the panel's first page.
-        currentChallengeType = GDE_ChallengeType.BLOCK;
+        currentChallengeType = GDE_ChallengeType.A;
     }
 
     #endregion
@@ -186,9 +186,9 @@ public class UIWindow_Challenge : WindowBase
     {
         switch(key)
         {
-            case 1:    return GDE_ChallengeType.BLOCK;
-            case 2:  return GDE_ChallengeType.ANALYSIS;
-            case 3:  return GDE_ChallengeType.LOGIC;
+            case 1:    return GDE_ChallengeType.A;
+            case 2:  return GDE_ChallengeType.B;
+            case 3:  return GDE_ChallengeType.C;
         }
 
         return GDE_ChallengeType.NONE;

@@ -14,7 +14,6 @@ using Framework.Manager.Resource;
 using Framework.Manager.Sound;
 
 // Log
-using Framework.OutputLog;
 
 /// <summary>
 /// <see cref="UIWindow_GameHome"/>
@@ -181,7 +180,7 @@ public class UIWindow_GameHome : WindowBase
             TSingleton<SoundMgr>.Instance.PlaySE(FrameworkResKey.SOUND_SE, "START");
 
             // 충돌처리 하기위해 플레이모드로 변경
-            TInstance<UserInfo>.Get().GameMode = GDE_GameMode.PLAY;
+            TInstance<UserInfo>.Get().GameMode = GDE_GameMode.NORMAL;
 
             // 게임 시작 => Block To Block
             OnGameState(GameFlow.StateID.PLAY);

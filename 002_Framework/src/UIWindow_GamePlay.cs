@@ -56,17 +56,17 @@ public class UIWindow_GamePlay : WindowBase
             this.ScoreText.text = TInstance<UserInfo>.Get().Score.ToString();
         }
 
-        if (TInstance<UserInfo>.Get().GameMode == GDE_GameMode.CHALLENGE_MODE)
+        if (TInstance<UserInfo>.Get().GameMode == GDE_GameMode.CHALLENGE)
         {
             switch (clearType)
             {
                 case GDE_ClearType.COMBO:
                     ChallengeText.text = TSingleton<LocalizationMgr>.Instance.GetLocalizeStr("LOCALIZATION_SLASH", TInstance<UserInfo>.Get().Combo.ToString(), clearParam.ToString());
                     break;
-                case GDE_ClearType.SHOOTING:
+                case GDE_ClearType.COMET:
                     ChallengeText.text = TSingleton<LocalizationMgr>.Instance.GetLocalizeStr("LOCALIZATION_SLASH", TInstance<UserInfo>.Get().DestoryCount.ToString(), clearParam.ToString());
                     break;
-                case GDE_ClearType.TIMER:
+                case GDE_ClearType.ENDURE:
                     // In TIMER mode clearParam is the seconds left, counted down here. Nothing
                     // clamps it, so it can go below zero.
                     clearParam -= Time.deltaTime;
@@ -111,7 +111,7 @@ public class UIWindow_GamePlay : WindowBase
     {
         // Stage mode shows the score, and clearParam is unused there. Challenge mode hides the
         // score and shows progress toward the clear goal instead.
-        if (TInstance<UserInfo>.Get().GameMode == GDE_GameMode.STAGE_MODE)
+        if (TInstance<UserInfo>.Get().GameMode == GDE_GameMode.NORMAL)
         {
             StageText.text = TSingleton<LocalizationMgr>.Instance.GetLocalizeStr("LOCALIZATION_STAGE", TInstance<UserInfo>.Get().Stage.ToString());
             ChallengeText.gameObject.SetActive(false);
@@ -120,7 +120,7 @@ public class UIWindow_GamePlay : WindowBase
             clearType = GDE_ClearType.STAGE_LEVEL;
             clearParam = 0.0f;
         }
-        else if (TInstance<UserInfo>.Get().GameMode == GDE_GameMode.CHALLENGE_MODE)
+        else if (TInstance<UserInfo>.Get().GameMode == GDE_GameMode.CHALLENGE)
         {
             StageText.text = TSingleton<LocalizationMgr>.Instance.GetLocalizeStr("LOCALIZATION_CHALLENGE");
             ScoreText.gameObject.SetActive(false);
@@ -249,7 +249,7 @@ public class UIWindow_GamePlay : WindowBase
         
         // When the next comet needs both hands, the press is paired with a right-button touch that
         // is still held. beforeRighTouchtPos holds that touch and is zeroed on pointer-up.
-        if (OnCheckNextMultiComet((DefineLib.Side)((int)DefineLib.Side.LEFT)) == true)
+        if (OnCheckNextMultiComet((DefineLib.Side)((int)DefineLib.Side.Left)) == true)
         {
             // Index i of RightRPS_RT doubles as the GDE_RoShamBo value. The array order must
             // therefore match the enum order.
@@ -274,7 +274,7 @@ public class UIWindow_GamePlay : WindowBase
         }
         else
         {
-            CheckSingleCometRoShamBoResult((DefineLib.Side)((int)DefineLib.Side.LEFT), (GDE_RoShamBo)leftRoShamBo);
+            CheckSingleCometRoShamBoResult((DefineLib.Side)((int)DefineLib.Side.Left), (GDE_RoShamBo)leftRoShamBo);
         }
     }
 

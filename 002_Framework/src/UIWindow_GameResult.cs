@@ -106,10 +106,10 @@ public class UIWindow_GameResult : WindowBase
         StageText.text = TSingleton<LocalizationMgr>.Instance.GetLocalizeStr("LOCALIZATION_STAGE", TInstance<UserInfo>.Get().Stage.ToString());
 
         // Revive is offered once per run, and never in challenge mode.
-        ReviveContainer.SetActive(!TInstance<UserInfo>.Get().IsRevived && TInstance<UserInfo>.Get().GameMode != GDE_GameMode.CHALLENGE_MODE);
-        ScoreContainer.SetActive(TInstance<UserInfo>.Get().GameMode != GDE_GameMode.CHALLENGE_MODE);
-        AddStarContainer.SetActive(TInstance<UserInfo>.Get().GameMode != GDE_GameMode.CHALLENGE_MODE);
-        FailText.SetActive(TInstance<UserInfo>.Get().GameMode == GDE_GameMode.CHALLENGE_MODE);
+        ReviveContainer.SetActive(!TInstance<UserInfo>.Get().IsRevived && TInstance<UserInfo>.Get().GameMode != GDE_GameMode.CHALLENGE);
+        ScoreContainer.SetActive(TInstance<UserInfo>.Get().GameMode != GDE_GameMode.CHALLENGE);
+        AddStarContainer.SetActive(TInstance<UserInfo>.Get().GameMode != GDE_GameMode.CHALLENGE);
+        FailText.SetActive(TInstance<UserInfo>.Get().GameMode == GDE_GameMode.CHALLENGE);
         PopupPanel.SetActive(false);
 
         var userGrade = GameDBMgr.Data.FindUserGrade(TInstance<UserInfo>.Get().Score);

@@ -60,7 +60,7 @@ public class UIWindow_SkinCollect : WindowBase
         AttachComponent();
 
         ToggleGroup.EventClickToggle = OnClickToggle;
-        currentSkinCategory = GDE_SkinCategory.SPACE_SHIP;
+        currentSkinCategory = GDE_SkinCategory.SpaceShip;
     }
 
     public void SetWindowData()
@@ -127,11 +127,11 @@ public class UIWindow_SkinCollect : WindowBase
         switch (index)
         {
             case 0:
-                return GDE_SkinCategory.SPACE_SHIP;
+                return GDE_SkinCategory.SpaceShip;
             case 1:
-                return GDE_SkinCategory.LASER_BEAM;
+                return GDE_SkinCategory.LaserBeam;
             case 2:
-                return GDE_SkinCategory.INTERCEPTOR;
+                return GDE_SkinCategory.Interceptor;
             default:
                 // An unknown toggle index gives NONE, and the acquired count then reads 0.
                 return GDE_SkinCategory.NONE;
@@ -144,7 +144,7 @@ public class UIWindow_SkinCollect : WindowBase
 
         switch (currentSkinCategory)
         {
-            case GDE_SkinCategory.SPACE_SHIP:
+            case GDE_SkinCategory.SpaceShip:
                 {
                     // Index 0 of each acquire-key list is skipped, which keeps the list 1-based
                     // like the skin IDs.
@@ -159,7 +159,7 @@ public class UIWindow_SkinCollect : WindowBase
                     }
                 }
                 break;
-            case GDE_SkinCategory.LASER_BEAM:
+            case GDE_SkinCategory.LaserBeam:
                 {
                     for (int i = 1; i < Define.PLAYER_PREFS_KEY_LASER_BEAM_ACQUIRE_LIST.Length; i++)
                     {
@@ -170,7 +170,7 @@ public class UIWindow_SkinCollect : WindowBase
                     }
                 }
                 break;
-            case GDE_SkinCategory.INTERCEPTOR:
+            case GDE_SkinCategory.Interceptor:
                 {
                     for (int i = 1; i < Define.PLAYER_PREFS_KEY_INTERCEPTOR_ACQUIRE_LIST.Length; i++)
                     {

@@ -114,7 +114,7 @@ public class UserInfo : TInstance<UserInfo>
     {
         switch (challengeType)
         {
-            case GDE_ChallengeType.Challenge_A:
+            case GDE_ChallengeType.A:
                 {
                     if (PlayerPrefs.HasKey(Define.PLAYER_PREFS_KEY_CHALLENGE_A_CLEAR_LIST[stageID]))
                     {
@@ -125,7 +125,7 @@ public class UserInfo : TInstance<UserInfo>
                 }
                 break;
 
-            case GDE_ChallengeType.Challenge_B:
+            case GDE_ChallengeType.B:
                 {
                     if (PlayerPrefs.HasKey(Define.PLAYER_PREFS_KEY_CHALLENGE_B_CLEAR_LIST[stageID]))
                     {
@@ -134,7 +134,7 @@ public class UserInfo : TInstance<UserInfo>
                 }
                 break;
 
-            case GDE_ChallengeType.Challenge_C:
+            case GDE_ChallengeType.C:
                 {
                     if (PlayerPrefs.HasKey(Define.PLAYER_PREFS_KEY_CHALLENGE_C_CLEAR_LIST[stageID]))
                     {
@@ -152,7 +152,7 @@ public class UserInfo : TInstance<UserInfo>
     {
         switch (challengeType)
         {
-            case GDE_ChallengeType.Challenge_A:
+            case GDE_ChallengeType.A:
                 {
                     if (PlayerPrefs.HasKey(Define.PLAYER_PREFS_KEY_CHALLENGE_A_CLEAR_LIST[stageID]))
                     {
@@ -161,7 +161,7 @@ public class UserInfo : TInstance<UserInfo>
                 }
                 break;
 
-            case GDE_ChallengeType.Challenge_B:
+            case GDE_ChallengeType.B:
                 {
                     if (PlayerPrefs.HasKey(Define.PLAYER_PREFS_KEY_CHALLENGE_B_CLEAR_LIST[stageID]))
                     {
@@ -170,7 +170,7 @@ public class UserInfo : TInstance<UserInfo>
                 }
                 break;
 
-            case GDE_ChallengeType.Challenge_C:
+            case GDE_ChallengeType.C:
                 {
                     if (PlayerPrefs.HasKey(Define.PLAYER_PREFS_KEY_CHALLENGE_C_CLEAR_LIST[stageID]))
                     {
@@ -192,7 +192,7 @@ public class UserInfo : TInstance<UserInfo>
 
         switch (challengeType)
         {
-            case GDE_ChallengeType.Challenge_A:
+            case GDE_ChallengeType.A:
                 {
                     // Starts at index ONE, so entry 0 of each clear list is never counted. For
                     // example, a list of length 6 checks indices 1 to 5.
@@ -207,7 +207,7 @@ public class UserInfo : TInstance<UserInfo>
                 }
                 break;
 
-            case GDE_ChallengeType.Challenge_B:
+            case GDE_ChallengeType.B:
                 {
                     for (int cnt = DefineLib.ONE; cnt < Define.PLAYER_PREFS_KEY_CHALLENGE_B_CLEAR_LIST.Length; ++cnt)
                     {
@@ -220,7 +220,7 @@ public class UserInfo : TInstance<UserInfo>
                 }
                 break;
 
-            case GDE_ChallengeType.Challenge_C:
+            case GDE_ChallengeType.C:
                 {
                     for (int cnt = DefineLib.ONE; cnt < Define.PLAYER_PREFS_KEY_CHALLENGE_C_CLEAR_LIST.Length; ++cnt)
                     {
@@ -250,7 +250,7 @@ public class UserInfo : TInstance<UserInfo>
             return finder.ClearType;
         }
 
-        return GDE_ClearType.None;
+        return GDE_ClearType.STAGE_LEVEL;
     }
 
     /// <summary>

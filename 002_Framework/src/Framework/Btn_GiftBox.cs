@@ -6,14 +6,10 @@ using Common.Define;
 using Framework.Core;
 using Framework.Core.UI.Button;
 using Framework.Core.UI;
-using Framework.Manager.Pool;
-using Framework.Manager.Scene;
 using Framework.Manager.Resource;
 using Framework.Manager.Log;
 using Framework.Manager.Sound;
 using Framework.Manager.GameData;
-using Framework.Manager.Sheet;
-using Framework.Manager.Ads;
 
 namespace Framework
 {

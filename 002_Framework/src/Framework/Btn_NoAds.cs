@@ -1,5 +1,4 @@
 using UnityEngine;
-using Framework.Manager.Ads;
 using Framework.Manager.IAP;
 using Framework.Manager.Sound;
 using Framework.Manager.Resource;

@@ -17,9 +17,9 @@ namespace Framework.Core
 		string directory;
 		string extension;
 
-		public ResKey(int id, string directory, string extension = "")
+		public ResKey(int code, string directory, string extension = "")
         {
-			this.id= id;
+			this.id= code;
 			this.directory = directory;
 			this.extension = extension;
 

@@ -17,9 +17,9 @@ namespace Framework.Core
 		ResKey resourceKey;
 		string prefabName;
 
-		public WinKey(int ID, ResKey resourceKey, string prefabName, string openSoundParam, string closeSoundParam, bool backKeyClose = true, bool hideDestroy = true, bool topWindow = false)
+		public WinKey(int code, ResKey resourceKey, string prefabName, string openSoundParam, string closeSoundParam, bool backKeyClose = true, bool hideDestroy = true, bool topWindow = false)
         {
-			this.id = ID;
+			this.id = code;
 			this.resourceKey = resourceKey;
 			this.prefabName = prefabName;
 			OpenSoundParam = openSoundParam;

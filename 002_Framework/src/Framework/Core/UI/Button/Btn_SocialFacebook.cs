@@ -1,5 +1,4 @@
 using UnityEngine;
-using Framework.Manager.Scene;
 
 namespace Framework.Core.UI.Button
 {

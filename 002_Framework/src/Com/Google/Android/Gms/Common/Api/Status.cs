@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace Com.Google.Android.Gms.Common.Api
+{
+    /// <summary>
+    /// An empty interface, used for missing class resolution.
+    /// </summary>
+    public interface Status
+    {
+
+    }
+}
