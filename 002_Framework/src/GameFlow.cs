@@ -234,11 +234,11 @@ public class GameFlow : MonoBehaviour
     {
         if (true == comet.CometState.isReverse)
         {
-            return GameFormula.Calculator_RoShamBo(roShamBo, comet.RoShamBo) < 0;
+            return GameFormula.Calculator_RoShamBo(roShamBo, comet.RoShamBo) > 0;
         }
         else
         {
-            return GameFormula.Calculator_RoShamBo(roShamBo, comet.RoShamBo) > 0;
+            return GameFormula.Calculator_RoShamBo(roShamBo, comet.RoShamBo) < 0;
         }
     }
 

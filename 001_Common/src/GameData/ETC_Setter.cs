@@ -49,7 +49,7 @@ namespace Common.GameData
         A,
         B,
         C,
-        MAX,
+        MAX = C,
     }
 
     public enum GDE_CometType
