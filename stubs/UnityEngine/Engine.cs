@@ -55,11 +55,19 @@ namespace UnityEngine
         }
 
         /// <summary> The first active object, depth first from the roots, whose path ends with path ("(Clone)" ignored). </summary>
+        /// <summary> PATH#N picks the Nth match (from 1) where several objects share the path. </summary>
         public static GameObject FindActive(string path)
         {
+            int hash = path.LastIndexOf('#');
+            int skip = 0;
+            if (hash > 0 && int.TryParse(path.Substring(hash + 1), out skip))
+            {
+                path = path.Substring(0, hash);
+                skip--;
+            }
             foreach (GameObject root in Roots())
             {
-                GameObject found = FindActive(root, path);
+                GameObject found = FindActive(root, path, ref skip);
                 if (null != found)
                 {
                     return found;
@@ -68,19 +76,19 @@ namespace UnityEngine
             return null;
         }
 
-        private static GameObject FindActive(GameObject go, string path)
+        private static GameObject FindActive(GameObject go, string path, ref int skip)
         {
             if (!go.activeInHierarchy)
             {
                 return null;
             }
-            if (PathEndsWith(go, path, true))
+            if (PathEndsWith(go, path, true) && 0 > --skip)
             {
                 return go;
             }
             foreach (Transform child in go.transform.children)
             {
-                GameObject found = FindActive(child.gameObject, path);
+                GameObject found = FindActive(child.gameObject, path, ref skip);
                 if (null != found)
                 {
                     return found;
