@@ -419,6 +419,10 @@ namespace UnityEngine
                 {
                     Send(c, "OnDestroy");
                 }
+            }
+            // Siblings and children still answer during OnDestroy, as in Unity; all go at the end.
+            foreach (Component c in doomed)
+            {
                 if (c is MonoBehaviour)
                 {
                     ((MonoBehaviour)c).StopAllCoroutines();
