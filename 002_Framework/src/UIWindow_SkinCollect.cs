@@ -99,6 +99,7 @@ public class UIWindow_SkinCollect : WindowBase
 
     private void OnSkinPurchaseCompleted(int skinID)
     {        
+        StarText.text = TInstance<UserInfo>.Get().Star.ToString();
         AmountText.text = TSingleton<LocalizationMgr>.Instance.GetLocalizeStr("LOCALIZATION_SLASH",
                 GeNumberSkinAcquired().ToString(), 9.ToString());
         // skinID is 1-based, so it maps back to slot skinID - 1.

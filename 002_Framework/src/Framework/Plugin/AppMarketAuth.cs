@@ -89,7 +89,7 @@ namespace Framework.Plugin
             if (Authenticated)
             {
                 var platform = Social.Active as PlayGamesPlatform;
-                platform.ShowLeaderboardUI("YOUR_LEADERBOARD_ID");
+                platform.ShowLeaderboardUI(GPGSIds.leaderboard_bestscore);
             }
             else
             {
@@ -116,7 +116,7 @@ namespace Framework.Plugin
         {
             if (Authenticated)
             {
-                Social.ReportScore(score, "YOUR_LEADERBOARD_ID",
+                Social.ReportScore(score, GPGSIds.leaderboard_bestscore,
                     (bool success) =>
                     {
                         if (!success)

@@ -20,7 +20,7 @@ namespace Framework.Core.UI.Button
         private readonly string BGMOnIcon = "UI_Img_Icon_OnBGM";
         private readonly string BGMOffIcon = "UI_Img_Icon_OffBGM";
 
-        private void Start()
+        private void Awake()
         {
             if (false == PlayerPrefs.HasKey("BGM"))
             {
@@ -35,7 +35,7 @@ namespace Framework.Core.UI.Button
 
         public void OnButtonEvent()
         {
-            // The key is created in Start, so this only skips clicks arriving before Start has
+            // The key is created in Awake, so this only skips clicks arriving before Awake has
             // run.
             if (true == PlayerPrefs.HasKey("BGM"))
             {

@@ -20,7 +20,7 @@ namespace Framework.Core.UI.Button
         private readonly string SEOnIcon = "UI_Img_Icon_OnSE";
         private readonly string SEOffIcon = "UI_Img_Icon_OffSE";
 
-        private void Start()
+        private void Awake()
         {
             if (false == PlayerPrefs.HasKey("SoundEffect"))
             {
@@ -35,7 +35,7 @@ namespace Framework.Core.UI.Button
 
         public void OnButtonEvent()
         {
-            // The key is created in Start, so this only skips clicks arriving before Start has
+            // The key is created in Awake, so this only skips clicks arriving before Awake has
             // run.
             if (true == PlayerPrefs.HasKey("SoundEffect"))
             {
