@@ -129,7 +129,7 @@ public class Comet : MonoBehaviour
                 rotateSequence = DOTween.Sequence();
 
                 // Picks anticlockwise or clockwise with one in two chance.
-                if (GameFormula.GetRandomValue(1, 2) == 1)
+                if (GameFormula.GetRandomValue(1, 3) == 1)
                 {
                     for (int i = 0; i < Define.ANTICLOCKWISE_Z_ROTATE_ARRAY.Length; i++)
                     {

@@ -201,7 +201,8 @@ public class GameFlow : MonoBehaviour
                 {
                     case GDE_ClearType.COMBO:
                         {
-                            return TInstance<UserInfo>.Get().Combo >= challengeData.ClearParam;
+                            // Combo rises after this check, so the hit being checked counts here.
+                            return TInstance<UserInfo>.Get().Combo + DefineLib.ONE >= challengeData.ClearParam;
                         }
 
                     case GDE_ClearType.COMET:
@@ -407,7 +408,7 @@ public class GameFlow : MonoBehaviour
             TInstance<ObjectControl>.Get().SetSpaceShip(true);
             TInstance<ObjectControl>.Get().SetInterceptor(true);
         }
-        else if (GDE_GameMode.NORMAL == TInstance<UserInfo>.Get().GameMode && DefineLib.ONE == TInstance<UserInfo>.Get().Stage)
+        else if (GDE_GameMode.NORMAL == TInstance<UserInfo>.Get().GameMode && DefineLib.ONE == TInstance<UserInfo>.Get().Stage && false == TInstance<UserInfo>.Get().IsRevived)
         {
             TInstance<ObjectControl>.Get().SetSpaceShip(true);
             TInstance<ObjectControl>.Get().SetInterceptor(true);
@@ -644,6 +645,9 @@ public class GameFlow : MonoBehaviour
         TInstance<UserInfo>.Get().RespawnCount = DefineLib.ZERO;
         TInstance<UserInfo>.Get().DestoryCount = DefineLib.ZERO;
         TInstance<UserInfo>.Get().IsRevived = true;
+        // The ship and interceptors went with the explosion; a revive brings them back.
+        TInstance<ObjectControl>.Get().SetSpaceShip(true);
+        TInstance<ObjectControl>.Get().SetInterceptor(true);
         GameState(StateID.PLAY);
     }
 
@@ -657,6 +661,9 @@ public class GameFlow : MonoBehaviour
         TInstance<UserInfo>.Get().RespawnCount = DefineLib.ZERO;
         TInstance<UserInfo>.Get().DestoryCount = DefineLib.ZERO;
         TInstance<UserInfo>.Get().IsRevived = true;
+        // The ship and interceptors went with the explosion; a revive brings them back.
+        TInstance<ObjectControl>.Get().SetSpaceShip(true);
+        TInstance<ObjectControl>.Get().SetInterceptor(true);
         GameState(StateID.PLAY);
     }
 

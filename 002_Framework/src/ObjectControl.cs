@@ -381,12 +381,11 @@ public class ObjectControl : TInstance<ObjectControl>
     }
 
     /// <summary>
-    /// Queue.Dequeue throws on an empty queue, so this requires at least one live spark. The null
-    /// check does not cover an empty queue.
+    /// An empty queue gives no spark (a pair of strong comets has already returned its own).
     /// </summary>
     public void ReturnSparkEffect()
     {
-        SparkEffect sparkeffect = sparkeffectQueue.Dequeue();
+        SparkEffect sparkeffect = sparkeffectQueue.Count > 0 ? sparkeffectQueue.Dequeue() : null;
         if (null != sparkeffect)
         {
             sparkeffect.gameObject.transform.DOKill(false);

@@ -51,6 +51,7 @@ namespace Framework.Plugin
         {
             if(Advertisement.IsReady(SkiplVideoAdId) == true)
             {
+                OnRewardedAd = null;
                 var options = new ShowOptions { resultCallback = ShowResult };
                 Advertisement.Show(SkiplVideoAdId, options);
                 return true;
@@ -71,15 +72,15 @@ namespace Framework.Plugin
         }
 
         /// <summary>
-        /// Only Finished runs OnRewardedAd. The skippable video uses this callback too, so when it
-        /// finishes, the handler from the last ShowRewardVideoAd call runs again.
+        /// Only Finished runs OnRewardedAd. The skippable video uses this callback too and clears
+        /// the handler first, so it never runs a reward.
         /// </summary>
         private void ShowResult(ShowResult result)
         {
             switch (result)
             {
                 case UnityEngine.Advertisements.ShowResult.Finished:
-                    // Null until ShowRewardVideoAd has succeeded once.
+                    // Null unless the last ad shown was a rewarded video.
                     if(OnRewardedAd != null)
                         OnRewardedAd();
                     break;

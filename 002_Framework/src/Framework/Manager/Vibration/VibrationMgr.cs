@@ -31,7 +31,7 @@ namespace Framework.Manager.Vibration
         /// Vibration defaults to on. A saved "Vibration" int overrides it, with any nonzero value
         /// meaning on.
         /// </summary>
-        void Start()
+        void Awake()
         {
             if (PlayerPrefs.HasKey("Vibration"))
             {
