@@ -20,6 +20,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary> The framework as a caller uses it, on the engine stand-in in this process (one class: run one by one). </summary>
+    [Collection("In-process engine")]
     public class FrameworkTests
     {
         public class EmptyScene : SceneStarter
