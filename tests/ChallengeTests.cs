@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -73,17 +72,10 @@ namespace Tests
             Assert.Contains("0/9", Page(screen, "Page_C"));
         }
 
-        static float Y(Match comet)
-        {
-            return float.Parse(comet.Groups[3].Value, CultureInfo.InvariantCulture);
-        }
-
         [Fact]
         public void ReachingTheComboClearsTheStageForGood()
         {
             string prefs = PlayerRun.NewPrefs();
-            Dictionary<string, string> beats = new Dictionary<string, string> { { "Ro", "Paper" }, { "Sham", "Rock" }, { "Bo", "Scissor" } };
-            Regex comets = new Regex(@"RoShamBo_(Ro|Sham|Bo) at \(([-\d.]+), ([-\d.]+)\)");
             using (PlayerSession player = PlayerRun.Start("Game", prefs))
             {
                 Assert.Contains("Reach a 5 combo", player.Send(Open + "tap Page_A/Slots/UIComponent_ChallengeSlot#1\nwait 1"));
@@ -91,16 +83,16 @@ namespace Tests
                 for (int shot = 0, i = 0; shot < 5 && i < 300; i++)
                 {
                     Assert.Matches("ChallengeText\\s+Text \"" + shot + "/5\"", screen);
-                    Match lowest = comets.Matches(screen).OrderBy(Y).FirstOrDefault();
-                    bool low = null != lowest && Y(lowest) < 0;
-                    screen = player.Send(low ? "tap UIWindow_GamePlay/" + (lowest.Groups[2].Value.StartsWith("-") ? "Left_" : "Right_") + beats[lowest.Groups[1].Value] : "wait 0.1");
+                    ScreenComet lowest = ScreenComet.On(screen).FirstOrDefault();
+                    bool low = null != lowest && lowest.Y < 0;
+                    screen = player.Send(low ? "tap " + lowest.Press() : "wait 0.1");
                     shot += low ? 1 : 0;
                 }
 
                 // Cleared on the fifth hit: slow motion, then every comet left explodes.
                 Assert.DoesNotContain("UIWindow_GamePlay", screen);
-                float y = Y(comets.Match(screen));
-                Assert.InRange(y - Y(comets.Match(player.Send("wait 0.5"))), 0f, 0.2f);
+                float y = ScreenComet.On(screen)[0].Y;
+                Assert.InRange(y - ScreenComet.On(player.Send("wait 0.5"))[0].Y, 0f, 0.2f);
                 screen = player.Send("wait 0.7");
                 Assert.Contains("Effect_Img_Comet_AllExplosion", screen);
                 Assert.DoesNotContain("RoShamBo", screen);

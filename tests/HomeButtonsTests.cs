@@ -1,6 +1,4 @@
-using System.Globalization;
 using System.IO;
-using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -11,11 +9,7 @@ namespace Tests
         /// <summary> The hand to tap against the lowest comet on screen: the one that beats it, or one that loses. </summary>
         static string Hand(string screen, bool win)
         {
-            Match comet = Regex.Matches(screen, @"Comet_Img_RoShamBo_(Ro|Sham|Bo) at \((-?[\d.]+), (-?[\d.]+)\)")
-                .OrderBy(m => double.Parse(m.Groups[3].Value, CultureInfo.InvariantCulture)).First();
-            int i = new[] { "Ro", "Sham", "Bo" }.ToList().IndexOf(comet.Groups[1].Value);
-            string hand = (win ? new[] { "Paper", "Rock", "Scissor" } : new[] { "Scissor", "Paper", "Rock" })[i];
-            return "tap " + (comet.Groups[2].Value.StartsWith("-") ? "Left_" : "Right_") + hand;
+            return "tap " + ScreenComet.On(screen)[0].Press(win);
         }
 
         [Fact]

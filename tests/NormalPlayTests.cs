@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -11,35 +9,6 @@ namespace Tests
     public class NormalPlayTests
     {
         const string Start = "wait 6\ntap UIWindow_GameHome/Start\n";
-        static readonly string[] Shapes = { "Ro", "Sham", "Bo" }, Buttons = { "Rock", "Scissor", "Paper" };
-
-        sealed class Comet
-        {
-            public string Lane, Hand;
-            public float Y;
-            public bool Reverse, Paired;
-            public bool Hidden { get { return "Hidden" == Hand; } }
-
-            /// <summary> The hand that beats it (rock beats scissors...), or for a reverse comet the hand it beats. </summary>
-            public string Press(bool right = true)
-            {
-                return "UIWindow_GamePlay/" + Lane + "_" + Buttons[(Array.IndexOf(Shapes, Hand) + (right != Reverse ? 2 : 1)) % 3];
-            }
-        }
-
-        /// <summary> The comets on screen, front (lowest) first; a pair's comets share their height. </summary>
-        static List<Comet> Comets(string screen)
-        {
-            List<Comet> comets = Regex.Matches(screen, @"(?m)^  Comet\n((?:    .*\n)+)").Select(m => m.Groups[1].Value).Select(c => new Comet
-            {
-                Lane = c.Contains("at (-") ? "Left" : "Right",
-                Y = float.Parse(Regex.Match(c, @", ([-\d.]+)\)").Groups[1].Value, CultureInfo.InvariantCulture),
-                Hand = Regex.Match(c, @"RoShamBoSP\n\s+Sprite Comet_Img_RoShamBo_(\w+) ").Groups[1].Value,
-                Reverse = c.Contains("ReverseMarkSP"),
-            }).OrderBy(c => c.Y).ToList();
-            comets.ForEach(c => c.Paired = comets.Any(o => o.Lane != c.Lane && Math.Abs(o.Y - c.Y) < 0.02f));
-            return comets;
-        }
 
         static string Text(string screen, string name)
         {
@@ -53,25 +22,25 @@ namespace Tests
             Assert.Equal("STAGE 1", Text(player.Send(Start + "wait 0.5"), "StageText"));
             string screen = player.Send("wait 1.5");
             Assert.DoesNotContain("StageText", screen);
-            Assert.Empty(Comets(screen));
+            Assert.Empty(ScreenComet.On(screen));
 
             // The first comet comes after a 1 s lead-in and the row's 1.5 s, and falls 7 units in 3 s.
-            Comet comet = Assert.Single(Comets(player.Send("wait 0.6")));
+            ScreenComet comet = Assert.Single(ScreenComet.On(player.Send("wait 0.6")));
             Assert.InRange(comet.Y, 4.5f, 5f);
-            Assert.Contains(comet.Hand, Shapes);
-            Assert.InRange(comet.Y - Comets(player.Send("wait 1"))[0].Y, 2.34f, 2.4f);
+            Assert.Contains(comet.Hand, ScreenComet.Shapes);
+            Assert.InRange(comet.Y - ScreenComet.On(player.Send("wait 1"))[0].Y, 2.34f, 2.4f);
 
             screen = player.Send("tap " + comet.Press());
             Assert.Equal("100", Text(screen, "ScoreText"));
             Assert.Equal("1 COMBO", Text(screen, "ComboText"));
             Assert.Matches(@"LaserBeam_Img_01 at \(" + ("Left" == comet.Lane ? "-" : "") + @"1\.41, -", screen);
             Assert.Contains("Effect_Img_Comet_Explosion01_01", screen);
-            screen = player.Send("tap " + Comets(player.Send("wait 0.5"))[0].Press());
+            screen = player.Send("tap " + ScreenComet.On(player.Send("wait 0.5"))[0].Press());
             Assert.Equal("205", Text(screen, "ScoreText"));
             Assert.Equal("2 COMBO", Text(screen, "ComboText"));
 
             // A wrong hand: WRONG, a vibration, the buttons locked for 0.3 s and the combo reset.
-            comet = Comets(player.Send("wait 1.5"))[0];
+            comet = ScreenComet.On(player.Send("wait 1.5"))[0];
             screen = player.Send("tap " + comet.Press(false) + "\ntap " + comet.Press());
             Assert.Contains("audio WRONG", screen);
             Assert.Single(Regex.Matches(screen, "vibrate 300 ms"));
@@ -92,9 +61,9 @@ namespace Tests
                 HashSet<string> seen = new HashSet<string>();
                 for (int i = 0, stage = 1, lastPair = -99; seen.Count < 5 && i < 6000; i++)
                 {
-                    List<Comet> comets = Comets(screen);
-                    Comet left = comets.FirstOrDefault(c => "Left" == c.Lane), right = comets.FirstOrDefault(c => "Right" == c.Lane);
-                    Comet[] shots = new[] { left, right }.Where(c => null != c && !c.Paired && !c.Hidden).ToArray();
+                    List<ScreenComet> comets = ScreenComet.On(screen);
+                    ScreenComet left = comets.FirstOrDefault(c => "Left" == c.Lane), right = comets.FirstOrDefault(c => "Right" == c.Lane);
+                    ScreenComet[] shots = new[] { left, right }.Where(c => null != c && !c.Paired && !c.Hidden).ToArray();
                     string command = 0 < shots.Length ? string.Join("\n", shots.Select(c => "tap " + c.Press())) : "wait 0.05";
                     seen.UnionWith(comets.Where(c => c.Hidden).Select(c => "hidden").Concat(shots.Where(c => c.Reverse).Select(c => "reverse")));
                     if (null != left && null != right && left.Paired && left.Y == right.Y && !left.Hidden && !right.Hidden)
@@ -121,12 +90,12 @@ namespace Tests
                     if (Text(screen, "StageText").Length > 0 && "STAGE " + stage != Text(screen, "StageText"))
                     {
                         Assert.Equal("STAGE " + ++stage, Text(screen, "StageText"));
-                        Assert.Empty(Comets(screen));
+                        Assert.Empty(ScreenComet.On(screen));
                         if (2 == stage)
                         {
                             // Stage 2's row: its first comet after 1 + 1.4 s, at 105 % of the speed.
-                            float y = Comets(player.Send("wait 2.5"))[0].Y;
-                            Assert.InRange(y - Comets(screen = player.Send("wait 1"))[0].Y, 2.46f, 2.52f);
+                            float y = ScreenComet.On(player.Send("wait 2.5"))[0].Y;
+                            Assert.InRange(y - ScreenComet.On(screen = player.Send("wait 1"))[0].Y, 2.46f, 2.52f);
                         }
                     }
                 }
