@@ -121,9 +121,9 @@ namespace Common.GameData.Reader
                     continue;
                 }
 
-                // File.Open with only a FileMode asks for read/write access and no sharing. A
-                // read-only file therefore throws here even though the read-only probe passed.
-                BinaryReader Reader = new BinaryReader(File.Open(DataFilePath, FileMode.Open));
+                // Opened for reading alone, so a read-only file loads; the using closes it on a
+                // failed check too.
+                using BinaryReader Reader = new BinaryReader(File.Open(DataFilePath, FileMode.Open, FileAccess.Read));
 
                 // check data
                 int ItemType = Reader.ReadInt16();
@@ -271,8 +271,8 @@ namespace Common.GameData.Reader
                     continue;
                 }
 
-                // Opens for read/write with no sharing, like the other readers.
-                BinaryReader Reader = new BinaryReader(File.Open(DataFilePath, FileMode.Open));
+                // Opens for reading with no sharing, like the other readers.
+                using BinaryReader Reader = new BinaryReader(File.Open(DataFilePath, FileMode.Open, FileAccess.Read));
 
                 // check data
                 int ItemType = Reader.ReadInt16();
@@ -414,7 +414,7 @@ namespace Common.GameData.Reader
                     continue;
                 }
 
-                BinaryReader Reader = new BinaryReader(File.Open(DataFilePath, FileMode.Open));
+                using BinaryReader Reader = new BinaryReader(File.Open(DataFilePath, FileMode.Open, FileAccess.Read));
 
                 // check data
                 int ItemType = Reader.ReadInt16();
@@ -542,7 +542,7 @@ namespace Common.GameData.Reader
                     continue;
                 }
 
-                BinaryReader Reader = new BinaryReader(File.Open(DataFilePath, FileMode.Open));
+                using BinaryReader Reader = new BinaryReader(File.Open(DataFilePath, FileMode.Open, FileAccess.Read));
 
                 // check data
                 int ItemType = Reader.ReadInt16();
@@ -667,7 +667,7 @@ namespace Common.GameData.Reader
                     continue;
                 }
 
-                BinaryReader Reader = new BinaryReader(File.Open(DataFilePath, FileMode.Open));
+                using BinaryReader Reader = new BinaryReader(File.Open(DataFilePath, FileMode.Open, FileAccess.Read));
 
                 // check data
                 int ItemType = Reader.ReadInt16();
@@ -792,7 +792,7 @@ namespace Common.GameData.Reader
                     continue;
                 }
 
-                BinaryReader Reader = new BinaryReader(File.Open(DataFilePath, FileMode.Open));
+                using BinaryReader Reader = new BinaryReader(File.Open(DataFilePath, FileMode.Open, FileAccess.Read));
 
                 // check data
                 int ItemType = Reader.ReadInt16();
@@ -919,7 +919,7 @@ namespace Common.GameData.Reader
                     continue;
                 }
 
-                BinaryReader Reader = new BinaryReader(File.Open(DataFilePath, FileMode.Open));
+                using BinaryReader Reader = new BinaryReader(File.Open(DataFilePath, FileMode.Open, FileAccess.Read));
 
                 // check data
                 int ItemType = Reader.ReadInt16();
@@ -1047,7 +1047,7 @@ namespace Common.GameData.Reader
                     continue;
                 }
 
-                BinaryReader Reader = new BinaryReader(File.Open(DataFilePath, FileMode.Open));
+                using BinaryReader Reader = new BinaryReader(File.Open(DataFilePath, FileMode.Open, FileAccess.Read));
 
                 // check data
                 int ItemType = Reader.ReadInt16();
@@ -1175,7 +1175,7 @@ namespace Common.GameData.Reader
                     continue;
                 }
 
-                BinaryReader Reader = new BinaryReader(File.Open(DataFilePath, FileMode.Open));
+                using BinaryReader Reader = new BinaryReader(File.Open(DataFilePath, FileMode.Open, FileAccess.Read));
 
                 // check data
                 int ItemType = Reader.ReadInt16();
