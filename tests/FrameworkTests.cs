@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.Reflection;
 using System.Threading;
 using Framework;
@@ -9,10 +10,12 @@ using Framework.Core;
 using Framework.Core.Flow;
 using Framework.Core.UI.Widget;
 using Framework.Core.Util;
+using Framework.Manager.Sound;
 using Framework.Manager.Task;
 using Framework.Manager.VersionCheck;
 using Framework.Manager.Window;
 using Framework.Manager.Window.BasicWindow;
+using Framework.Plugin;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -37,12 +40,34 @@ namespace Tests
             public void OnClick() { Clicks++; }
         }
 
+        public class EndCounter : Task
+        {
+            public int Ends;
+
+            public override void End() { Ends++; }
+        }
+
         enum Step { None, A, B }
 
         static void Frames(int count)
         {
             for (int i = 0; i < count; i++)
                 StandInEngine.Frame();
+        }
+
+        /// <summary>
+        /// A caller's scene: its SceneStarter beside FrameworkStarter, started as in a new process,
+        /// with the singletons of an earlier start in this process released.
+        /// </summary>
+        static GameObject CallerScene(string name)
+        {
+            SingletonDataFinalizer.ReleaseAllSingleton();
+            GameObject scene = new GameObject(name);
+            scene.SetActive(false);
+            scene.AddComponent<EmptyScene>();
+            scene.AddComponent<FrameworkStarter>();
+            scene.SetActive(true);
+            return scene;
         }
 
         const BindingFlags Hidden = BindingFlags.Instance | BindingFlags.NonPublic;
@@ -55,12 +80,7 @@ namespace Tests
         [Fact]
         public void DevConsoleHandsTypedCommandsToTheListenerAndEchoesThem()
         {
-            // A caller's scene: its SceneStarter beside FrameworkStarter.
-            GameObject scene = new GameObject("ConsoleScene");
-            scene.SetActive(false);
-            scene.AddComponent<EmptyScene>();
-            scene.AddComponent<FrameworkStarter>();
-            scene.SetActive(true);
+            GameObject scene = CallerScene("ConsoleScene");
             WindowMgr.CreateInstance();
             WindowMgr windows = TInstance<WindowMgr>.Get();
             windows.ShowWindow(WinKeyBasic.DevConsole, true);
@@ -93,6 +113,8 @@ namespace Tests
             MethodInfo add = typeof(TaskSequence).GetMethod("AddTask", BindingFlags.NonPublic | BindingFlags.Static);
             add.Invoke(null, new object[] { sequence, new TaskDelay(0.2f, () => done.Add("step 1")) });
             add.Invoke(null, new object[] { sequence, new TaskHandler(() => done.Add("step 2")) });
+            EndCounter last = new EndCounter();
+            add.Invoke(null, new object[] { sequence, last });
             TaskMgr.Instance.AddTask(new TaskHandler(() => done.Add("handler")));
             TaskMgr.Instance.AddTask(new TaskDelay(0.5f, () => done.Add("delay")));
             TaskMgr.Instance.AddTask(sequence);
@@ -103,6 +125,8 @@ namespace Tests
             Assert.Equal(new[] { "handler", "step 1", "step 2" }, done);
             Frames(60);
             Assert.Equal(new[] { "handler", "step 1", "step 2", "delay" }, done);
+            // The sequence ends after its last task, whose End runs once.
+            Assert.Equal(1, last.Ends);
         }
 
         [Fact]
@@ -166,6 +190,17 @@ namespace Tests
 
             Assert.Equal((Step.B, Step.A, Step.A), (DotNetUtility.ParseEnum("B", Step.A), DotNetUtility.ParseEnum("C", Step.A), DotNetUtility.ParseEnum((string)null, Step.A)));
             Assert.Equal((42, 7, 4f, 1f), (DotNetUtility.ParseInt("42", 7), DotNetUtility.ParseInt("4x", 7), DotNetUtility.ParseFloat("4", 1f), DotNetUtility.ParseFloat("", 1f)));
+            // '.' is the decimal point on a device whose locale writes a comma.
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal(1.5f, DotNetUtility.ParseFloat("1.5", 0f));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
             Assert.Equal(new Color(1f, 128f / 255f, 0f, 0.5f), Utility.HexToColor(" #ff8000", 0.5f));
             Assert.Equal(new Color(1f, 128f / 255f, 0f, 128f / 255f), Framework.Core.UI.UIFunction.HexToColor("#FF800080"));
             Assert.ThrowsAny<Exception>(() => Framework.Core.UI.UIFunction.HexToColor("#FF8000"));
@@ -189,6 +224,67 @@ namespace Tests
             SingletonDataFinalizer.ReleaseAllSingleton();
             Frames(20);
             Assert.False(ran);
+        }
+
+        [Fact]
+        public void WindowAndResourceKeysCompareWithNull()
+        {
+            WinKey window = WinKeyBasic.DevConsole, noWindow = null;
+            ResKey font = FrameworkResKey.FONT, noResource = null;
+            Assert.Equal((false, true, true, false), (window == noWindow, window != noWindow, noWindow == null, window.Equals(noWindow)));
+            Assert.Equal((false, true, true, false), (noResource == font, noResource != font, noResource == null, font.Equals(noResource)));
+        }
+
+        [Fact]
+        public void SoundMgrForgetsAFinishedEffectAndPlaysMusicOnceWhenAsked()
+        {
+            GameObject scene = CallerScene("SoundScene");
+            SoundMgr sound = TSingleton<SoundMgr>.Instance;
+            ulong start = sound.PlaySE(FrameworkResKey.SOUND_SE, "START");
+            Frames(45);
+            // WRONG plays on the pooled object that START used; START's serial no longer reaches it.
+            sound.PlaySE(FrameworkResKey.SOUND_SE, "WRONG");
+            sound.StopSE(start);
+            Assert.Contains("audio WRONG", StandInScreen.Lines());
+
+            sound.PlayBGM("BGM_INGAME", false);
+            Assert.Contains("audio BGM_INGAME", StandInScreen.Lines());
+            Frames(70);
+            Assert.DoesNotContain("audio BGM_INGAME", StandInScreen.Lines());
+            UnityEngine.Object.Destroy(scene);
+        }
+
+        [Fact]
+        public void NumericCountAnimatorCountsAcrossZeroAndARestartEndsAtItsOwnValue()
+        {
+            GameObject go = new GameObject("Count");
+            Text text = go.AddComponent<Text>();
+            NumericCountAnimator count = go.AddComponent<NumericCountAnimator>();
+            Set(count, "Duration", 0.1f);
+            Set(count, "AddText", "%");
+            Set(count, "NumericCountText", text);
+            count.SetNumericCount(-2, 2);
+            Frames(60);
+            Assert.Equal("2%", text.text);
+            count.SetNumericCount(0, 5);
+            Frames(1);
+            count.SetNumericCount(0, 3);
+            Frames(60);
+            Assert.Equal("3%", text.text);
+            UnityEngine.Object.Destroy(go);
+        }
+
+        [Fact]
+        public void UnitySkippableVideoAfterARewardedOneGivesNoReward()
+        {
+            int rewards = 0;
+            UnityAds.Instance.Initialize();
+            Frames(2);
+            Assert.True(UnityAds.Instance.ShowRewardVideoAd(() => rewards++));
+            Frames(2);
+            Assert.True(UnityAds.Instance.ShowSkilpVideoAd());
+            Frames(2);
+            Assert.Equal(1, rewards);
         }
 
         [Fact]

@@ -25,11 +25,13 @@ public class NumericCountAnimator : MonoBehaviour
     // Method
     public void SetNumericCount(int startValue, int endValue)
     {
+        // A count still running would step the same number, so it stops first.
+        StopAllCoroutines();
         if (startValue != endValue)
         {
             // For 10 to 40 there are 30 steps. Duration 3 gives a tickTime of 0.1 s. Unlike
             // FillCountAnimator, Duration is not scaled.
-            int valueSpace = Mathf.Abs(Mathf.Abs(startValue) - Mathf.Abs(endValue));
+            int valueSpace = Mathf.Abs(endValue - startValue);
 
             builder.Clear();
             // The text stays empty until the first step.

@@ -32,9 +32,8 @@ public class TwinkleAnimator : MonoBehaviour
 
     private void OnTime()
     {
-        // activeInHierarchy is also false while a parent is inactive. SetActive then sets only the
-        // target's own flag.
-        bool isActive = TwinkleAnimatorGameObject.activeInHierarchy;
+        // The target's own flag is flipped, whatever its parents' state.
+        bool isActive = TwinkleAnimatorGameObject.activeSelf;
         TwinkleAnimatorGameObject.SetActive(!isActive);
     }
 }

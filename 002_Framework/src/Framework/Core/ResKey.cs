@@ -60,19 +60,19 @@ namespace Framework.Core
 		{
 			// Equality uses the ID alone, so two keys with the same ID but different directories
 			// compare equal.
-			return (this.ID == other.ID);
+			return (!ReferenceEquals(null, other) && this.ID == other.ID);
 		}
 
 		/// <summary>
-		/// Calls Equals on lhs, so a null left operand throws instead of comparing.
+		/// A null key equals only null; two keys compare by Equals.
 		/// </summary>
 		public static bool operator == (ResKey lhs, ResKey rhs)
 		{
-			return  lhs.Equals(rhs);
+			return System.Object.Equals(lhs, rhs);
 		}
 		public static bool operator != (ResKey lhs, ResKey rhs)
 		{
-			return !lhs.Equals(rhs);
+			return !System.Object.Equals(lhs, rhs);
 		}
 
 		public override int GetHashCode()

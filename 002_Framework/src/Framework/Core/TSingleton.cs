@@ -197,11 +197,11 @@ namespace Framework.Core
             while (q.Count > 0)
             {
                 T item = q.Dequeue();
-                var go = item.gameObject;
-                // Unity's overloaded null check also catches objects that were already destroyed.
-                if(null != go)
+                // Unity's overloaded null check also catches items that were already destroyed,
+                // whose gameObject can no longer be read.
+                if(null != item)
                 {
-                    GameObject.Destroy(go);
+                    GameObject.Destroy(item.gameObject);
                 }
             }
         }

@@ -228,9 +228,8 @@ namespace Framework.Core
             {
                 try
                 {
-                    // Uses the current culture, so a decimal separator other than '.' may fail and
-                    // give the default.
-                    result = float.Parse(inputValue);
+                    // Read with the invariant culture, so '.' is the decimal point on every device.
+                    result = float.Parse(inputValue, CultureInfo.InvariantCulture);
                 }
                 catch (Exception)
                 {

@@ -74,19 +74,19 @@ namespace Framework.Core
 		public bool Equals(WinKey other)
 		{
 			// Equality and hash use only the ID, as in ResKey.
-			return (this.ID == other.ID);
+			return (!ReferenceEquals(null, other) && this.ID == other.ID);
 		}
 
 		/// <summary>
-		/// A null left operand throws because Equals is called on it.
+		/// A null key equals only null; two keys compare by Equals.
 		/// </summary>
 		public static bool operator == (WinKey lhs, WinKey rhs)
 		{
-			return lhs.Equals(rhs);
+			return System.Object.Equals(lhs, rhs);
 		}
 		public static bool operator != (WinKey lhs, WinKey rhs)
 		{
-			return !lhs.Equals(rhs);
+			return !System.Object.Equals(lhs, rhs);
 		}
 
 		public override int GetHashCode()

@@ -99,12 +99,13 @@ namespace Framework.Manager.Sound
                 isPlaying = false;
                 SETarget.Stop();
                 SETarget.clip = null;
-                serialID = INVALID_SOUND_SERIAL;
 
+                // The callback finds the sound by its serial, so the serial is reset after it.
                 if (OnPlayToComplete != null)
                 {
                     OnPlayToComplete(this);
                 }
+                serialID = INVALID_SOUND_SERIAL;
             }
         }
 

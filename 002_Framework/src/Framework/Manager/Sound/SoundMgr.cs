@@ -8,8 +8,8 @@ using Framework.Manager.Log;
 namespace Framework.Manager.Sound
 {
     /// <summary>
-    /// Singleton that owns one looping 2D BGM source and a pool of SE objects. SE requests with the
-    /// same name inside a short window are dropped.
+    /// Singleton that owns one 2D BGM source, looping unless PlayBGM says not to, and a pool of SE
+    /// objects. SE requests with the same name inside a short window are dropped.
     /// </summary>
     public sealed class SoundMgr : TSingleton<SoundMgr>, IPlaySound
     {
@@ -181,6 +181,7 @@ namespace Framework.Manager.Sound
 				if (null != bgmAudioSource.clip)
 				{
 					this.isRepeat = isRepeat;
+					bgmAudioSource.loop = isRepeat;
 					bgmAudioSource.Play();
 				}
 			}

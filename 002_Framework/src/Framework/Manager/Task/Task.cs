@@ -124,6 +124,7 @@ namespace Framework.Manager.Task
 
         void DoNext()
         {
+            current = null;
             if (tasks.Count > 0)
             {
                 current = tasks[0];

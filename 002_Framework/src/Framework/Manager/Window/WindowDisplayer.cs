@@ -32,8 +32,8 @@ namespace Framework.Manager.Window
 			window.transform.SetAsLastSibling();
 			OpenWindow(window, playAni);
 
-			// Showing a cached key again adds the same instance a second time. HideWindow removes
-			// only one entry per call.
+			// A cached window shown again moves to the top instead of being listed twice.
+			escapeWindows.Remove(window);
 			escapeWindows.Add(window);
 
 			RearrangeAllShowingWindows();
