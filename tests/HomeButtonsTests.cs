@@ -89,18 +89,19 @@ namespace Tests
         }
 
         [Fact]
-        public void GiftBoxDueGivesTheNextStepsStarsAndKeepsItsStep()
+        public void GiftBoxDueGivesItsOwnStarsAndStartsTheNextStep()
         {
             string prefs = PlayerRun.NewPrefs();
             File.WriteAllText(prefs, "{\"GiftBoxStep\": 1, \"GiftBoxOpenTime\": \"0\", \"Star\": 5}");
             string output = PlayerRun.Run("wait 6\nscreen\ntap UIWindow_GameHome/GiftBox\nwait 1\nscreen\n", "Game", prefs);
             Assert.Matches("GiftBox\\s+Button\\s+Icon\\s+Image UI_Img_Icon_GiftBox_Reward\\s+NoAds", output);
+            // Step 1's box gives its own 10 stars, then step 2 counts down its 300 s.
             string screen = PlayerRun.LastScreen(output);
-            Assert.Matches("StarText\\s+Text \"25\"", screen);
+            Assert.Matches("StarText\\s+Text \"15\"", screen);
             Assert.Matches("Image UI_Img_Icon_GiftBox\\s+RemainTime\\s+Text \"00:0[45]:\\d\\d\"", screen);
 
             screen = PlayerRun.LastScreen(PlayerRun.Run("wait 6\nscreen\n", "Game", prefs));
-            Assert.Matches("StarText\\s+Text \"25\"", screen);
+            Assert.Matches("StarText\\s+Text \"15\"", screen);
             Assert.Matches("RemainTime\\s+Text \"00:0[45]:\\d\\d\"", screen);
         }
 

@@ -97,6 +97,8 @@ namespace Framework
             {
                 if (true == isReward)
                 {
+                    // The claimed box's value is what is added.
+                    var claimed = GameDBMgr.Data.FindGiftBox(PlayerPrefs.GetInt("GiftBoxStep"));
                     // Next step, capped at the gift box count. With count 5, step 5 stays 5, so
                     // the last box repeats.
                     int giftBoxStep = PlayerPrefs.GetInt("GiftBoxStep") + 1 > GameDBMgr.Data.GetGiftBoxCount() ? GameDBMgr.Data.GetGiftBoxCount() : PlayerPrefs.GetInt("GiftBoxStep") + 1;
@@ -115,8 +117,7 @@ namespace Framework
 
                         // Clearing isReward blocks a second claim until the new timer ends.
                         this.SetActive(false);
-                        // info belongs to the advanced step, so its Value is what is added.
-                        TInstance<UserInfo>.Get().Star += info.Value;
+                        TInstance<UserInfo>.Get().Star += claimed.Value;
                     }
                 }
             }
