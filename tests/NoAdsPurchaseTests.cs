@@ -1,3 +1,6 @@
+using System.Threading;
+using Framework.Core;
+using Framework.Plugin;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
@@ -13,7 +16,7 @@ namespace Tests
     [Collection("In-process engine")]
     public class NoAdsPurchaseTests
     {
-        static void Run(double seconds)
+        internal static void Run(double seconds)
         {
             for (int i = 0; i < seconds * 60; i++)
             {
@@ -21,22 +24,35 @@ namespace Tests
             }
         }
 
-        static void Tap(string path)
+        internal static void Tap(string path)
         {
             GameObject target = StandInEngine.FindActive(path);
             Assert.NotNull(target);
+            // UIButton drops a click that comes within 0.1 s of wall-clock time after the last one.
+            Thread.Sleep(120);
             StandInEngine.PointerDown(target);
             StandInEngine.PointerUp(target);
             StandInEngine.Click(target);
             Run(0.5);
         }
 
-        [Fact]
-        public void PaidNoAdsKeepsSkipAdsHidesTheButtonAndStopsTheAds()
+        /// <summary>
+        /// A fresh launch of the Game scene: new prefs, and as in a new process, signed out of Play
+        /// Games with the singletons of an earlier launch in this process released.
+        /// </summary>
+        internal static void LaunchGame()
         {
             StandInEngine.UsePrefsFile(PlayerRun.NewPrefs());
             StandInEngine.SceneBuilder = Player.Scenes.Build;
+            AppMarketAuth.Instance.SignOutFromAppMarket();
+            SingletonDataFinalizer.ReleaseAllSingleton();
             StandInEngine.StartScene("Game");
+        }
+
+        [Fact]
+        public void PaidNoAdsKeepsSkipAdsHidesTheButtonAndStopsTheAds()
+        {
+            LaunchGame();
             Run(66); // home, with the full-page ad due (60 s) on the next continue
             StandInStore.PayForTests = true;
             try

@@ -2,10 +2,14 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using Common.Define;
+using Framework.Core;
+using UnityEngine;
 using Xunit;
 
 namespace Tests
 {
+    [Collection("In-process engine")]
     public class NormalPlayTests
     {
         const string Start = "wait 6\ntap UIWindow_GameHome/Start\n";
@@ -59,7 +63,7 @@ namespace Tests
             {
                 string screen = player.Send(Start + "wait 1");
                 HashSet<string> seen = new HashSet<string>();
-                for (int i = 0, stage = 1, lastPair = -99; seen.Count < 5 && i < 6000; i++)
+                for (int i = 0, stage = 1; seen.Count < 5 && i < 6000; i++)
                 {
                     List<ScreenComet> comets = ScreenComet.On(screen);
                     ScreenComet left = comets.FirstOrDefault(c => "Left" == c.Lane), right = comets.FirstOrDefault(c => "Right" == c.Lane);
@@ -68,20 +72,16 @@ namespace Tests
                     seen.UnionWith(comets.Where(c => c.Hidden).Select(c => "hidden").Concat(shots.Where(c => c.Reverse).Select(c => "reverse")));
                     if (null != left && null != right && left.Paired && left.Y == right.Y && !left.Hidden && !right.Hidden)
                     {
-                        command = "wait 0.05";
                         if (left.Y > 3.5f && seen.Add("lone"))
                         {
                             // A lone hand on a pair counts as wrong after 0.4 s.
                             Assert.Contains("audio WRONG", player.Send("down " + left.Press() + "\nup " + left.Press() + "\nwait 0.4"));
                             command = "wait 0.3";
-                            lastPair = i;
                         }
-                        else if (i - lastPair > 8)
+                        else
                         {
-                            // (A matched pair's 0.4 s timer still runs: the next pair waits it out.)
                             command = string.Format("down {0}\ndown {1}\nup {0}\nup {1}", left.Press(), right.Press());
                             seen.Add("pair");
-                            lastPair = i;
                         }
                     }
                     screen = player.Send(command);
@@ -123,10 +123,10 @@ namespace Tests
                 Assert.Contains("ad: interstitial shown", screen);
                 Assert.Equal(score.ToString(), Text(screen, "BestScoreText"));
 
-                // AdMob's ads are used up; Unity Ads' full-page video must not run the revive again.
-                Assert.Contains("unity ads rewardedVideo shown", player.Send(Start + "wait 7.7\ntap ReviveContainer/ReviveAd\nwait 0.5"));
+                // AdMob loads a new video and interstitial once each closes, so the next run uses them again.
+                Assert.Contains("ad: rewarded video shown 2 time(s)", player.Send(Start + "wait 7.7\ntap ReviveContainer/ReviveAd\nwait 0.5"));
                 screen = player.Send("wait 60\ntap UIWindow_GameResult/Continue\nwait 3");
-                Assert.Contains("ad: unity ads video shown", screen);
+                Assert.Contains("ad: interstitial shown 2 time(s)", screen);
                 Assert.DoesNotContain("UIWindow_GamePlay", screen);
             }
             Assert.Equal(score.ToString(), Text(PlayerRun.Run("wait 6\nscreen\n", "Game", prefs), "BestScoreText"));
@@ -178,6 +178,33 @@ namespace Tests
             Assert.Contains("UIWindow_GameHome", screen);
             Assert.Contains("Quit the game?", player.Send("back\nwait 0.5"));
             Assert.DoesNotContain("Quit the game?", player.Send("back\nwait 0.5"));
+        }
+
+        [Fact]
+        public void AMatchedPairsTimerLeavesTheNextPairsFirstHandAlone()
+        {
+            NoAdsPurchaseTests.LaunchGame();
+            NoAdsPurchaseTests.Run(6);
+            NoAdsPurchaseTests.Tap("UIWindow_GameHome/Start");
+            // Two pairs dropped before the first comet: the second pair's hands come 0.3 s apart,
+            // around the moment the first pair's 0.4 s timer would end.
+            GameFlow flow = UnityEngine.Object.FindObjectOfType<GameFlow>();
+            for (int pair = 0; pair < 2; pair++)
+            {
+                TInstance<ObjectControl>.Get().RespawnComet(DefineLib.Side.Left, flow.GameState, true);
+                TInstance<ObjectControl>.Get().RespawnComet(DefineLib.Side.RIGHT, flow.GameState, true);
+                List<ScreenComet> comets = ScreenComet.On(string.Join("\n", StandInScreen.Lines()));
+                GameObject left = StandInEngine.FindActive(comets.First(c => "Left" == c.Lane).Press());
+                GameObject right = StandInEngine.FindActive(comets.First(c => "Right" == c.Lane).Press());
+                StandInEngine.PointerDown(left);
+                NoAdsPurchaseTests.Run(0.3 * pair);
+                StandInEngine.PointerDown(right);
+                StandInEngine.PointerUp(left);
+                StandInEngine.PointerUp(right);
+                NoAdsPurchaseTests.Run(0.2);
+            }
+            Assert.Equal(2, TInstance<UserInfo>.Get().Combo);
+            StandInEngine.Quit();
         }
 
         [Fact]

@@ -258,8 +258,9 @@ public class UIWindow_GamePlay : WindowBase
                 if (RectTransformUtility.RectangleContainsScreenPoint(RightRPS_RT[i], beforeRighTouchtPos, TInstance<WindowMgr>.Get().UICamera) == true)
                 {
                     CheckMultiCometRoShamBo((GDE_RoShamBo)leftRoShamBo, (GDE_RoShamBo)i);
-                    // A matched pair clears isOneTouching, so the pending Invoke of
-                    // MultipleTouchWaitTime finds nothing to punish.
+                    // A matched pair cancels the pending MultipleTouchWaitTime, so it cannot
+                    // punish the next pair's first touch.
+                    CancelInvoke();
                     isOneTouching = false;
                     return;
                 }
@@ -298,6 +299,7 @@ public class UIWindow_GamePlay : WindowBase
                 if(RectTransformUtility.RectangleContainsScreenPoint(LeftRPS_RT[i], beforeLeftTouchPos, TInstance<WindowMgr>.Get().UICamera) == true)
                 {
                     CheckMultiCometRoShamBo((GDE_RoShamBo)i, (GDE_RoShamBo)rightRoShamBo);
+                    CancelInvoke();
                     isOneTouching = false;
                     return;
                 }

@@ -6,8 +6,8 @@ using UnityEngine;
 namespace Framework.Plugin
 {
     /// <summary>
-    /// Requests one banner, one interstitial and one rewarded video, each once, from Initialize,
-    /// and shows them on request.
+    /// Requests one banner, one interstitial and one rewarded video from Initialize, and shows them
+    /// on request; an interstitial or video is requested again once it closes.
     /// </summary>
     public class GoogleAdMob
     {
@@ -207,7 +207,8 @@ namespace Framework.Plugin
 
         private void OnFullPageAdClosed(object sender, EventArgs e)
         {
-          
+            // An interstitial shows once, so a new one is loaded for the next request.
+            LoadFullPageAd();
         }
 
         private void OnFullPageAdLeavingApplication(object sender, EventArgs e)
@@ -239,7 +240,8 @@ namespace Framework.Plugin
 
         private void OnRewardVideoAdClosed(object sender, EventArgs e)
         {
-            
+            // The shared video shows once a load; it is loaded again, its handlers already attached.
+            RewardVideoAd.LoadAd(new AdRequest.Builder().Build(), RewardVideoAdID);
         }
 
         private void OnRewardVideoAdLeavingApplication(object sender, EventArgs e)
