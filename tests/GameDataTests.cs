@@ -103,7 +103,7 @@ namespace Tests
             Assert.Null(data.FindLaserBeam(2));
             Assert.Equal(2, data.GetSpaceShipListCount());
             Assert.Equal(1, data.GetLaserBeamListCount());
-            Assert.Equal(3, data.GetThemeListCount());
+            Assert.Equal(3, data.GetInterceptorListCount());
             Assert.Equal(2, data.GetGiftBoxCount());
         }
 

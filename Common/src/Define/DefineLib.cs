@@ -21,7 +21,7 @@ namespace Common.Define
         }
 
         public const int TOTAL_NUMBER_BY_SKIN_TYPE = 9;
-        public const int TOTAL_CHAEENGE_STAGE_COUNT = 9;
+        public const int TOTAL_CHALLENGE_STAGE_COUNT = 9;
 
         public DefineLib() { }
 

@@ -247,7 +247,7 @@ namespace Common.GameData
         /// 브론시스템 인터셉터 테이블 갯수
         /// </summary>
         /// <returns>갯수</returns>
-        public int GetThemeListCount()
+        public int GetInterceptorListCount()
         {
             return interceptorDB.DataList.Count;
         }

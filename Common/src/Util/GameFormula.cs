@@ -114,9 +114,9 @@ namespace Common.Util
         /// </summary>
         public static float Calculator_BrainPowerTotalProb(int maxScore, int bestScore, int firstCount, int secondCount, int thirdCount)
         {
-            float eachProb1 = (Convert.ToSingle(DefineLib.BRAIN_POWER_EACH_PROB) * (Convert.ToSingle(firstCount) / Convert.ToSingle(9))) + (DefineLib.BRAIN_POWER_PURITY_PROB * (Convert.ToSingle(bestScore) / Convert.ToSingle(maxScore))) / 3;
-            float eachProb2 = (Convert.ToSingle(DefineLib.BRAIN_POWER_EACH_PROB) * (Convert.ToSingle(secondCount) / Convert.ToSingle(9))) + (DefineLib.BRAIN_POWER_PURITY_PROB * (Convert.ToSingle(bestScore) / Convert.ToSingle(maxScore))) / 3;
-            float eachProb3 = (Convert.ToSingle(DefineLib.BRAIN_POWER_EACH_PROB) * (Convert.ToSingle(thirdCount) / Convert.ToSingle(9))) + (DefineLib.BRAIN_POWER_PURITY_PROB * (Convert.ToSingle(bestScore) / Convert.ToSingle(maxScore))) / 3;
+            float eachProb1 = (DefineLib.BRAIN_POWER_EACH_PROB * (Convert.ToSingle(firstCount) / DefineLib.TOTAL_CHALLENGE_STAGE_COUNT)) + (DefineLib.BRAIN_POWER_PURITY_PROB * (Convert.ToSingle(bestScore) / Convert.ToSingle(maxScore))) / 3;
+            float eachProb2 = (DefineLib.BRAIN_POWER_EACH_PROB * (Convert.ToSingle(secondCount) / DefineLib.TOTAL_CHALLENGE_STAGE_COUNT)) + (DefineLib.BRAIN_POWER_PURITY_PROB * (Convert.ToSingle(bestScore) / Convert.ToSingle(maxScore))) / 3;
+            float eachProb3 = (DefineLib.BRAIN_POWER_EACH_PROB * (Convert.ToSingle(thirdCount) / DefineLib.TOTAL_CHALLENGE_STAGE_COUNT)) + (DefineLib.BRAIN_POWER_PURITY_PROB * (Convert.ToSingle(bestScore) / Convert.ToSingle(maxScore))) / 3;
             float purityProb = (Convert.ToSingle(bestScore) / Convert.ToSingle(maxScore)) * DefineLib.BRAIN_POWER_PURITY_PROB;
 
             float totalProb = Convert.ToSingle(Math.Round((eachProb1 + eachProb2 + eachProb3 + purityProb)));
@@ -125,8 +125,8 @@ namespace Common.Util
 
         public static float Calculator_BrainPowerEachProb(int maxScore, int bestScore, int count)
         {
-            float eachProb = (Convert.ToSingle(DefineLib.BRAIN_POWER_EACH_PROB) * (Convert.ToSingle(count) / Convert.ToSingle(9))) + (DefineLib.BRAIN_POWER_PURITY_PROB * (Convert.ToSingle(bestScore) / Convert.ToSingle(maxScore))) / 3;
-            float result = eachProb / (Convert.ToSingle(DefineLib.BRAIN_POWER_EACH_PROB) + (Convert.ToSingle(DefineLib.BRAIN_POWER_EACH_PROB) / 3));
+            float eachProb = (DefineLib.BRAIN_POWER_EACH_PROB * (Convert.ToSingle(count) / DefineLib.TOTAL_CHALLENGE_STAGE_COUNT)) + (DefineLib.BRAIN_POWER_PURITY_PROB * (Convert.ToSingle(bestScore) / Convert.ToSingle(maxScore))) / 3;
+            float result = eachProb / (DefineLib.BRAIN_POWER_EACH_PROB + (DefineLib.BRAIN_POWER_EACH_PROB / 3));
 
             float val = Convert.ToSingle(Math.Round((result * 100f)));
             return val > 100f ? 100f : val;

@@ -134,7 +134,7 @@ namespace Common.GameData.Reader
                 // check Version
                 int nVersion = Reader.ReadInt16();
                 // This is only a floor. Any version of 1 or more is read with the same row layout.
-                if (nVersion < 1)
+                if (nVersion < GDS_CONST.MinDataVersion)
                     throw new NotMatchedVersionException("데이터 버젼이 낮습니다");
 
                 // A negative count reads no rows. A count beyond the stored rows ends in
@@ -143,7 +143,7 @@ namespace Common.GameData.Reader
 
                 for (int nDataCntIdx = 0; nDataCntIdx < ItemCount; nDataCntIdx++)
                 {
-                    ReadRecode(Reader);
+                    ReadRecord(Reader);
                 }
 
                 // Closing the BinaryReader also closes the FileStream beneath it.
@@ -168,14 +168,14 @@ namespace Common.GameData.Reader
                 throw new NotMatchedDataTypeException("데이터 타입이 맞지 않습니다.");
             // check Version
             int nVersion = Reader.ReadInt16();
-            if (nVersion < 1)
+            if (nVersion < GDS_CONST.MinDataVersion)
                 throw new NotMatchedVersionException("데이터 버젼이 낮습니다");
 
             int ItemCount = Reader.ReadInt32();
 
             for (int nDataCntIdx = 0; nDataCntIdx < ItemCount; nDataCntIdx++)
             {
-                ReadRecode(Reader);
+                ReadRecord(Reader);
             }
 
             Reader.Close();
@@ -184,7 +184,7 @@ namespace Common.GameData.Reader
         /// Fields must be read in the writer's order and widths. Changing either shifts every later
         /// field and row.
         /// </summary>
-        private void ReadRecode(BinaryReader Reader)
+        private void ReadRecord(BinaryReader Reader)
         {
             GDS_NormalMode tableRead = new GDS_NormalMode();
 
@@ -280,7 +280,7 @@ namespace Common.GameData.Reader
                     throw new NotMatchedDataTypeException("데이터 타입이 맞지 않습니다.");
                 // check Version
                 int nVersion = Reader.ReadInt16();
-                if (nVersion < 1)
+                if (nVersion < GDS_CONST.MinDataVersion)
                     throw new NotMatchedVersionException("데이터 버젼이 낮습니다");
 
                 // A negative count reads nothing. A count larger than the stored rows ends in
@@ -289,7 +289,7 @@ namespace Common.GameData.Reader
 
                 for (int nDataCntIdx = 0; nDataCntIdx < ItemCount; nDataCntIdx++)
                 {
-                    ReadRecode(Reader);
+                    ReadRecord(Reader);
                 }
 
                 Reader.Close();
@@ -310,19 +310,19 @@ namespace Common.GameData.Reader
                 throw new NotMatchedDataTypeException("데이터 타입이 맞지 않습니다.");
             // check Version
             int nVersion = Reader.ReadInt16();
-            if (nVersion < 1)
+            if (nVersion < GDS_CONST.MinDataVersion)
                 throw new NotMatchedVersionException("데이터 버젼이 낮습니다");
 
             int ItemCount = Reader.ReadInt32();
 
             for (int nDataCntIdx = 0; nDataCntIdx < ItemCount; nDataCntIdx++)
             {
-                ReadRecode(Reader);
+                ReadRecord(Reader);
             }
 
             Reader.Close();
         }
-        private void ReadRecode(BinaryReader Reader)
+        private void ReadRecord(BinaryReader Reader)
         {
             GDS_ChallengeMode tableRead = new GDS_ChallengeMode();
 
@@ -422,14 +422,14 @@ namespace Common.GameData.Reader
                     throw new NotMatchedDataTypeException("데이터 타입이 맞지 않습니다.");
                 // check Version
                 int nVersion = Reader.ReadInt16();
-                if (nVersion < 1)
+                if (nVersion < GDS_CONST.MinDataVersion)
                     throw new NotMatchedVersionException("데이터 버젼이 낮습니다");
 
                 int ItemCount = Reader.ReadInt32();
 
                 for (int nDataCntIdx = 0; nDataCntIdx < ItemCount; nDataCntIdx++)
                 {
-                    ReadRecode(Reader);
+                    ReadRecord(Reader);
                 }
 
                 Reader.Close();
@@ -450,19 +450,19 @@ namespace Common.GameData.Reader
                 throw new NotMatchedDataTypeException("데이터 타입이 맞지 않습니다.");
             // check Version
             int nVersion = Reader.ReadInt16();
-            if (nVersion < 1)
+            if (nVersion < GDS_CONST.MinDataVersion)
                 throw new NotMatchedVersionException("데이터 버젼이 낮습니다");
 
             int ItemCount = Reader.ReadInt32();
 
             for (int nDataCntIdx = 0; nDataCntIdx < ItemCount; nDataCntIdx++)
             {
-                ReadRecode(Reader);
+                ReadRecord(Reader);
             }
 
             Reader.Close();
         }
-        private void ReadRecode(BinaryReader Reader)
+        private void ReadRecord(BinaryReader Reader)
         {
             GDS_UserGrade tableRead = new GDS_UserGrade();
 
@@ -550,14 +550,14 @@ namespace Common.GameData.Reader
                     throw new NotMatchedDataTypeException("데이터 타입이 맞지 않습니다.");
                 // check Version
                 int nVersion = Reader.ReadInt16();
-                if (nVersion < 1)
+                if (nVersion < GDS_CONST.MinDataVersion)
                     throw new NotMatchedVersionException("데이터 버젼이 낮습니다");
 
                 int ItemCount = Reader.ReadInt32();
 
                 for (int nDataCntIdx = 0; nDataCntIdx < ItemCount; nDataCntIdx++)
                 {
-                    ReadRecode(Reader);
+                    ReadRecord(Reader);
                 }
 
                 Reader.Close();
@@ -578,19 +578,19 @@ namespace Common.GameData.Reader
                 throw new NotMatchedDataTypeException("데이터 타입이 맞지 않습니다.");
             // check Version
             int nVersion = Reader.ReadInt16();
-            if (nVersion < 1)
+            if (nVersion < GDS_CONST.MinDataVersion)
                 throw new NotMatchedVersionException("데이터 버젼이 낮습니다");
 
             int ItemCount = Reader.ReadInt32();
 
             for (int nDataCntIdx = 0; nDataCntIdx < ItemCount; nDataCntIdx++)
             {
-                ReadRecode(Reader);
+                ReadRecord(Reader);
             }
 
             Reader.Close();
         }
-        private void ReadRecode(BinaryReader Reader)
+        private void ReadRecord(BinaryReader Reader)
         {
             GDS_CometScore tableRead = new GDS_CometScore();
 
@@ -675,14 +675,14 @@ namespace Common.GameData.Reader
                     throw new NotMatchedDataTypeException("데이터 타입이 맞지 않습니다.");
                 // check Version
                 int nVersion = Reader.ReadInt16();
-                if (nVersion < 1)
+                if (nVersion < GDS_CONST.MinDataVersion)
                     throw new NotMatchedVersionException("데이터 버젼이 낮습니다");
 
                 int ItemCount = Reader.ReadInt32();
 
                 for (int nDataCntIdx = 0; nDataCntIdx < ItemCount; nDataCntIdx++)
                 {
-                    ReadRecode(Reader);
+                    ReadRecord(Reader);
                 }
 
                 Reader.Close();
@@ -703,19 +703,19 @@ namespace Common.GameData.Reader
                 throw new NotMatchedDataTypeException("데이터 타입이 맞지 않습니다.");
             // check Version
             int nVersion = Reader.ReadInt16();
-            if (nVersion < 1)
+            if (nVersion < GDS_CONST.MinDataVersion)
                 throw new NotMatchedVersionException("데이터 버젼이 낮습니다");
 
             int ItemCount = Reader.ReadInt32();
 
             for (int nDataCntIdx = 0; nDataCntIdx < ItemCount; nDataCntIdx++)
             {
-                ReadRecode(Reader);
+                ReadRecord(Reader);
             }
 
             Reader.Close();
         }
-        private void ReadRecode(BinaryReader Reader)
+        private void ReadRecord(BinaryReader Reader)
         {
             GDS_ComboScore tableRead = new GDS_ComboScore();
 
@@ -800,14 +800,14 @@ namespace Common.GameData.Reader
                     throw new NotMatchedDataTypeException("데이터 타입이 맞지 않습니다.");
                 // check Version
                 int nVersion = Reader.ReadInt16();
-                if (nVersion < 1)
+                if (nVersion < GDS_CONST.MinDataVersion)
                     throw new NotMatchedVersionException("데이터 버젼이 낮습니다");
 
                 int ItemCount = Reader.ReadInt32();
 
                 for (int nDataCntIdx = 0; nDataCntIdx < ItemCount; nDataCntIdx++)
                 {
-                    ReadRecode(Reader);
+                    ReadRecord(Reader);
                 }
 
                 Reader.Close();
@@ -828,19 +828,19 @@ namespace Common.GameData.Reader
                 throw new NotMatchedDataTypeException("데이터 타입이 맞지 않습니다.");
             // check Version
             int nVersion = Reader.ReadInt16();
-            if (nVersion < 1)
+            if (nVersion < GDS_CONST.MinDataVersion)
                 throw new NotMatchedVersionException("데이터 버젼이 낮습니다");
 
             int ItemCount = Reader.ReadInt32();
 
             for (int nDataCntIdx = 0; nDataCntIdx < ItemCount; nDataCntIdx++)
             {
-                ReadRecode(Reader);
+                ReadRecord(Reader);
             }
 
             Reader.Close();
         }
-        private void ReadRecode(BinaryReader Reader)
+        private void ReadRecord(BinaryReader Reader)
         {
             GDS_GiftBox tableRead = new GDS_GiftBox();
 
@@ -927,14 +927,14 @@ namespace Common.GameData.Reader
                     throw new NotMatchedDataTypeException("데이터 타입이 맞지 않습니다.");
                 // check Version
                 int nVersion = Reader.ReadInt16();
-                if (nVersion < 1)
+                if (nVersion < GDS_CONST.MinDataVersion)
                     throw new NotMatchedVersionException("데이터 버젼이 낮습니다");
 
                 int ItemCount = Reader.ReadInt32();
 
                 for (int nDataCntIdx = 0; nDataCntIdx < ItemCount; nDataCntIdx++)
                 {
-                    ReadRecode(Reader);
+                    ReadRecord(Reader);
                 }
 
                 Reader.Close();
@@ -955,19 +955,19 @@ namespace Common.GameData.Reader
                 throw new NotMatchedDataTypeException("데이터 타입이 맞지 않습니다.");
             // check Version
             int nVersion = Reader.ReadInt16();
-            if (nVersion < 1)
+            if (nVersion < GDS_CONST.MinDataVersion)
                 throw new NotMatchedVersionException("데이터 버젼이 낮습니다");
 
             int ItemCount = Reader.ReadInt32();
 
             for (int nDataCntIdx = 0; nDataCntIdx < ItemCount; nDataCntIdx++)
             {
-                ReadRecode(Reader);
+                ReadRecord(Reader);
             }
 
             Reader.Close();
         }
-        private void ReadRecode(BinaryReader Reader)
+        private void ReadRecord(BinaryReader Reader)
         {
             GDS_SpaceShip tableRead = new GDS_SpaceShip();
 
@@ -1055,14 +1055,14 @@ namespace Common.GameData.Reader
                     throw new NotMatchedDataTypeException("데이터 타입이 맞지 않습니다.");
                 // check Version
                 int nVersion = Reader.ReadInt16();
-                if (nVersion < 1)
+                if (nVersion < GDS_CONST.MinDataVersion)
                     throw new NotMatchedVersionException("데이터 버젼이 낮습니다");
 
                 int ItemCount = Reader.ReadInt32();
 
                 for (int nDataCntIdx = 0; nDataCntIdx < ItemCount; nDataCntIdx++)
                 {
-                    ReadRecode(Reader);
+                    ReadRecord(Reader);
                 }
 
                 Reader.Close();
@@ -1083,19 +1083,19 @@ namespace Common.GameData.Reader
                 throw new NotMatchedDataTypeException("데이터 타입이 맞지 않습니다.");
             // check Version
             int nVersion = Reader.ReadInt16();
-            if (nVersion < 1)
+            if (nVersion < GDS_CONST.MinDataVersion)
                 throw new NotMatchedVersionException("데이터 버젼이 낮습니다");
 
             int ItemCount = Reader.ReadInt32();
 
             for (int nDataCntIdx = 0; nDataCntIdx < ItemCount; nDataCntIdx++)
             {
-                ReadRecode(Reader);
+                ReadRecord(Reader);
             }
 
             Reader.Close();
         }
-        private void ReadRecode(BinaryReader Reader)
+        private void ReadRecord(BinaryReader Reader)
         {
             GDS_LaserBeam tableRead = new GDS_LaserBeam();
 
@@ -1183,14 +1183,14 @@ namespace Common.GameData.Reader
                     throw new NotMatchedDataTypeException("데이터 타입이 맞지 않습니다.");
                 // check Version
                 int nVersion = Reader.ReadInt16();
-                if (nVersion < 1)
+                if (nVersion < GDS_CONST.MinDataVersion)
                     throw new NotMatchedVersionException("데이터 버젼이 낮습니다");
 
                 int ItemCount = Reader.ReadInt32();
 
                 for (int nDataCntIdx = 0; nDataCntIdx < ItemCount; nDataCntIdx++)
                 {
-                    ReadRecode(Reader);
+                    ReadRecord(Reader);
                 }
 
                 Reader.Close();
@@ -1211,19 +1211,19 @@ namespace Common.GameData.Reader
                 throw new NotMatchedDataTypeException("데이터 타입이 맞지 않습니다.");
             // check Version
             int nVersion = Reader.ReadInt16();
-            if (nVersion < 1)
+            if (nVersion < GDS_CONST.MinDataVersion)
                 throw new NotMatchedVersionException("데이터 버젼이 낮습니다");
 
             int ItemCount = Reader.ReadInt32();
 
             for (int nDataCntIdx = 0; nDataCntIdx < ItemCount; nDataCntIdx++)
             {
-                ReadRecode(Reader);
+                ReadRecord(Reader);
             }
 
             Reader.Close();
         }
-        private void ReadRecode(BinaryReader Reader)
+        private void ReadRecord(BinaryReader Reader)
         {
             GDS_Interceptor tableRead = new GDS_Interceptor();
 
