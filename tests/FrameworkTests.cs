@@ -210,7 +210,7 @@ namespace Tests
         public void MemoryPoolReusesReturnedItemsAndSingletonsAreReleased()
         {
             TMemoryPool<List<int>> pool = new TMemoryPool<List<int>>();
-            pool.Initialze(1);
+            pool.Initialize(1);
             List<int> first = pool.Rent();
             Assert.NotSame(first, pool.Rent());
             pool.Return(first);
@@ -282,7 +282,7 @@ namespace Tests
             Frames(2);
             Assert.True(UnityAds.Instance.ShowRewardVideoAd(() => rewards++));
             Frames(2);
-            Assert.True(UnityAds.Instance.ShowSkilpVideoAd());
+            Assert.True(UnityAds.Instance.ShowSkipVideoAd());
             Frames(2);
             Assert.Equal(1, rewards);
         }

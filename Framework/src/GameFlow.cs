@@ -611,7 +611,7 @@ public class GameFlow : MonoBehaviour
         {
             // AdMob is tried first and Unity Ads only if it fails; if both fail the timer keeps
             // running, so the next continue tries again.
-            if (false == GoogleAdMob.Instance.ShowFullPageAd() && false == UnityAds.Instance.ShowSkilpVideoAd())
+            if (false == GoogleAdMob.Instance.ShowFullPageAd() && false == UnityAds.Instance.ShowSkipVideoAd())
             {
                 Debug.LogError("Full Page Ad Fail!");
                 return;

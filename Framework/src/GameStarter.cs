@@ -15,8 +15,8 @@ public class GameStarter : SceneStarter
     {
         // Ads and purchases are only set up after a successful sign-in; loading finishes either
         // way.
-        AppMarketAuth.Instance.Initilize();
-        AppMarketAuth.Instance.SignInToAppMartet(ResultAppMarketAuth);
+        AppMarketAuth.Instance.Initialize();
+        AppMarketAuth.Instance.SignInToAppMarket(ResultAppMarketAuth);
 
         CreateInstance();
     }

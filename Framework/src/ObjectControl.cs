@@ -147,7 +147,7 @@ public class ObjectControl : TInstance<ObjectControl>
 
         if (null != instance)
         {
-            laserBeamPool.Initialze(instance.gameObject, this.transform);
+            laserBeamPool.Initialize(instance.gameObject, this.transform);
         }
     }
 
@@ -213,10 +213,10 @@ public class ObjectControl : TInstance<ObjectControl>
 
         if (null != cometInstance && null != sparkeffectInstance && null != cometExplosionInstance && null != cometAllExplosionInstance)
         {
-            cometPool.Initialze(cometInstance.gameObject, this.transform);
-            sparkEffectPool.Initialze(sparkeffectInstance.gameObject, this.transform);
-            cometExplosionPool.Initialze(cometExplosionInstance.gameObject, this.transform);
-            cometAllExplosionPool.Initialze(cometAllExplosionInstance.gameObject, this.transform);
+            cometPool.Initialize(cometInstance.gameObject, this.transform);
+            sparkEffectPool.Initialize(sparkeffectInstance.gameObject, this.transform);
+            cometExplosionPool.Initialize(cometExplosionInstance.gameObject, this.transform);
+            cometAllExplosionPool.Initialize(cometAllExplosionInstance.gameObject, this.transform);
         }
     }
 

@@ -8,11 +8,11 @@ namespace Framework.Core
 {
 	/// <summary>
 	/// Resource path key identified only by its integer ID; every instance registers itself in
-	/// AllResouceKeys.
+	/// AllResourceKeys.
 	/// </summary>
 	public class ResKey : IEquatable<ResKey>
 	{
-        public static Dictionary<int, ResKey> AllResouceKeys = new Dictionary<int, ResKey>();
+        public static Dictionary<int, ResKey> AllResourceKeys = new Dictionary<int, ResKey>();
 		int id;
 		string directory;
 		string extension;
@@ -25,13 +25,13 @@ namespace Framework.Core
 
             // A second key with an existing ID is logged and left unregistered, so the registry
             // keeps the first one.
-            if (AllResouceKeys.ContainsKey(ID))
+            if (AllResourceKeys.ContainsKey(ID))
             {
                 LogManager.LogError("Duplicated ResKey.ID ({0})", ID);
                 return;
             }
 
-            AllResouceKeys.Add(ID, this);
+            AllResourceKeys.Add(ID, this);
         }
 
 		public int ID

@@ -44,14 +44,14 @@ namespace Framework.Core
     public class TMemoryPool<T> where T : class, new()
     {
         Queue<T> q;
-        public void Initialze(int size)
+        public void Initialize(int size)
         {
             if(null == q)
             {
                 q = new Queue<T>(size);
             }
 
-            // Calling Initialze again adds size more items on top of those already queued.
+            // Calling Initialize again adds size more items on top of those already queued.
             CreateItem(size);
         }
 
@@ -109,7 +109,7 @@ namespace Framework.Core
     }
 
     /// <summary>
-    /// Pool of instantiated prefab components; Initialze must run before the first Rent, or
+    /// Pool of instantiated prefab components; Initialize must run before the first Rent, or
     /// instantiation has no prefab.
     /// </summary>
     public class TObjectPool<T> where T : UnityEngine.Component
@@ -118,7 +118,7 @@ namespace Framework.Core
         GameObject prefab;
         Transform parent;
 
-        public void Initialze(GameObject prefab, Transform parent)
+        public void Initialize(GameObject prefab, Transform parent)
         {
             this.prefab = prefab;
             this.parent = parent;
@@ -309,7 +309,7 @@ namespace Framework.Core
     /// </summary>
     public class SingletonDataFinalizer
     {
-        private static List<ISingletonDataReleaser> AllSingltonDataReleaser = new List<ISingletonDataReleaser>();
+        private static List<ISingletonDataReleaser> AllSingletonDataReleaser = new List<ISingletonDataReleaser>();
 
         public static void RegistSingletonDataReleaser(ISingletonDataReleaser releaser)
         {
@@ -320,14 +320,14 @@ namespace Framework.Core
             }
 
             // No duplicate check; a releaser added twice is released twice.
-            AllSingltonDataReleaser.Add(releaser);
+            AllSingletonDataReleaser.Add(releaser);
         }
 
         public static void ReleaseAllSingleton()
         {
             // Releases in registration order; the list is never cleared, so releasers stay
             // registered afterwards.
-            foreach (var singleton in AllSingltonDataReleaser)
+            foreach (var singleton in AllSingletonDataReleaser)
             {
                 singleton.ReleaseSingletonData();
             }

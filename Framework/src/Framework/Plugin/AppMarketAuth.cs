@@ -7,7 +7,7 @@ using Framework.Core;
 namespace Framework.Plugin
 {
     /// <summary>
-    /// Wraps Play Games sign-in, leaderboard and achievement calls. Call Initilize first, so that
+    /// Wraps Play Games sign-in, leaderboard and achievement calls. Call Initialize first, so that
     /// Social.Active is the Play Games platform that the casts below expect.
     /// </summary>
     public class AppMarketAuth
@@ -41,7 +41,7 @@ namespace Framework.Plugin
         }
 
         // 앱마켓 초기화
-        public void Initilize()
+        public void Initialize()
         {
             //- GOOGLE PLAY
             // google play game api client configuration 생성, 활성화
@@ -57,7 +57,7 @@ namespace Framework.Plugin
         }
 
         // 앱마켓 구글 로그인
-        public void SignInToAppMartet(EventHandlerParam_Bool result)
+        public void SignInToAppMarket(EventHandlerParam_Bool result)
         {
             // When already signed in, this returns without calling result, so the caller gets no
             // callback.
@@ -169,11 +169,11 @@ namespace Framework.Plugin
         /// Always reports 100 percent, so this unlocks the achievement instead of adding partial
         /// progress.
         /// </summary>
-        public void ReportAchievement( string ahievementID )
+        public void ReportAchievement( string achievementID )
         {
             if (Authenticated)
             {
-                Social.ReportProgress(ahievementID, 100.0f, (bool success) =>
+                Social.ReportProgress(achievementID, 100.0f, (bool success) =>
                 {
                     if (!success)
                         Debug.LogWarning("app market report progress fail!");
@@ -189,7 +189,7 @@ namespace Framework.Plugin
                         return;
                     }
 
-                    ReportAchievement(ahievementID);
+                    ReportAchievement(achievementID);
                 }
                 );
             }

@@ -37,7 +37,7 @@ namespace Framework.Plugin
         /// <summary>
         /// Set only by OnBannerAdLoaded. Until then, ShowBannerAd and HideBannerAd do nothing.
         /// </summary>
-        private bool isBannerAdLoaede = false;
+        private bool isBannerAdLoaded = false;
 
         private BannerView BannerAd;
         private InterstitialAd FullPageAd;
@@ -66,13 +66,13 @@ namespace Framework.Plugin
         // APIs
         public void ShowBannerAd()
         {
-            if(isBannerAdLoaede)
+            if(isBannerAdLoaded)
                 BannerAd.Show();
         }
 
         public void HideBannerAd()
         {
-            if (isBannerAdLoaede)
+            if (isBannerAdLoaded)
                 BannerAd.Hide();
         }
 
@@ -168,7 +168,7 @@ namespace Framework.Plugin
         // banner ad event
         private void OnBannerAdLoaded(object sender, EventArgs e)
         {
-            isBannerAdLoaede = true;
+            isBannerAdLoaded = true;
             // A freshly loaded banner stays hidden until the game asks for it.
             HideBannerAd();
         }

@@ -31,7 +31,7 @@ namespace Framework.Plugin
         private EventHandlerParam_Empty OnRewardedAd;
         private readonly string AppleAppStoreGameID = "YOUR_APPLE_GAME_ID";
         private readonly string GooglePlayStoreGameID = "YOUR_GOOGLE_PLAY_GAME_ID";
-        private readonly string SkiplVideoAdId = "video";
+        private readonly string SkipVideoAdID = "video";
         private readonly string RewardVideoAdID = "rewardedVideo";
 
 
@@ -47,13 +47,13 @@ namespace Framework.Plugin
         //---------------------------------------------
         // APIs
 
-        public bool ShowSkilpVideoAd()
+        public bool ShowSkipVideoAd()
         {
-            if(Advertisement.IsReady(SkiplVideoAdId) == true)
+            if(Advertisement.IsReady(SkipVideoAdID) == true)
             {
                 OnRewardedAd = null;
                 var options = new ShowOptions { resultCallback = ShowResult };
-                Advertisement.Show(SkiplVideoAdId, options);
+                Advertisement.Show(SkipVideoAdID, options);
                 return true;
             }
             return false;

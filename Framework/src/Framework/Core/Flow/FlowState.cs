@@ -43,7 +43,7 @@ namespace Framework.Core.Flow
             }
 
             // A pending switch takes priority over updating the current state.
-            if (CheckeAndChangeStateInternal())
+            if (CheckAndChangeStateInternal())
             {
                 return;
             }
@@ -126,7 +126,7 @@ namespace Framework.Core.Flow
             }
         }
 
-        private bool CheckeAndChangeStateInternal()
+        private bool CheckAndChangeStateInternal()
         {
             if (NextStateID.Equals(default(STATE_ID)))
             {

@@ -68,7 +68,7 @@ namespace Framework.Core.UI
             CanvasScaler scaler = rootCanvas.AddComponent<CanvasScaler>();
             scaler.uiScaleMode = CanvasScaler.ScaleMode.ScaleWithScreenSize;
             // Portrait reference resolution of 720 × 1280.
-            scaler.referenceResolution = new Vector2(720.0f, 1280.0f);
+            scaler.referenceResolution = new Vector2(Define.SCREEN_WIDTH, Define.SCREEN_HEIGHT);
             // S8 단말기에서만 0으로 나머지는 모두 1로
             if (IsS8() == true)
             {
@@ -120,7 +120,7 @@ namespace Framework.Core.UI
         /// </summary>
         public static bool IsS8()
         {
-            float checkRatio = (float)Screen.height / (float)Screen.width;
+            float checkRatio = (float)Screen.height / Screen.width;
             if (checkRatio >= 2f)
             {
                 return true;

@@ -1,7 +1,7 @@
 namespace Framework.Manager.Localization
 {
     /// <summary>
-    /// Follows the column order of DefLocalizaionData.LangCode; None lies outside the range.
+    /// Follows the column order of DefLocalizationData.LangCode; None lies outside the range.
     /// </summary>
     public enum Language
     {

@@ -95,23 +95,23 @@ namespace Framework.Manager.Localization
                     continue;
                 }
 
-                string[] textArray = new string[DefLocalizaionData.LangCode.Length];
+                string[] textArray = new string[DefLocalizationData.LangCode.Length];
                 int iTokenIndex = 0;
                 int iEnumSize = 0;
                 for (Language _lang = Language.KOREAN; _lang < Language.MAX; _lang++)
                 {
                     iTokenIndex = (int)_lang;       //언어 인덱스
-                    iEnumSize = DefLocalizaionData.LangCode.Length;
+                    iEnumSize = DefLocalizationData.LangCode.Length;
                     if (iTokenIndex >= iEnumSize)
                         continue;
 
 
-                    LitJson.JsonData _lang_json = row[DefLocalizaionData.LangCode[iTokenIndex].ToString()];
+                    LitJson.JsonData _lang_json = row[DefLocalizationData.LangCode[iTokenIndex].ToString()];
 
                     string text = _lang_json.ToString();
                     //문장의 앞뒤에 존재하는 웨딩블랭크 제거
                     string cleanText = RemoveWhiteSpace(text);
-                    textArray[(int)_lang] = AdjustLinFeed(cleanText);
+                    textArray[(int)_lang] = AdjustLineFeed(cleanText);
                 }
 
 
@@ -127,7 +127,7 @@ namespace Framework.Manager.Localization
             return retStr.TrimEnd(trimmer);
         }
 
-        private string AdjustLinFeed(string text)
+        private string AdjustLineFeed(string text)
         {
             string retStr = text.Replace("\\n", "\n");
 
@@ -143,7 +143,7 @@ namespace Framework.Manager.Localization
         }
     }
 
-    public static class DefLocalizaionData
+    public static class DefLocalizationData
     {
         public static string[] LangCode = new string[] { "Korean", "English", "Japanese", "ChineseT" };
     }

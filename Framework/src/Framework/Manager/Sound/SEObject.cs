@@ -94,7 +94,7 @@ namespace Framework.Manager.Sound
 
         public void Stop()
         {
-            if (null != SETarget && null != SETarget && isPlaying)
+            if (null != SETarget && isPlaying)
             {
                 isPlaying = false;
                 SETarget.Stop();

@@ -239,7 +239,7 @@ namespace Framework.Manager.Sound
 
 			GameObject goSoundPrefab = CoreContext.ResourceMgr.Load<GameObject>(FrameworkResKey.SOUND, "SEObject");
 
-			seObjectPool.Initialze(goSoundPrefab, sePoolContainer);
+			seObjectPool.Initialize(goSoundPrefab, sePoolContainer);
 		}
 
 		void InitSE()
@@ -308,11 +308,11 @@ namespace Framework.Manager.Sound
             return 0.0f;
         }
 
-        ulong PlaySE_Impl(ResKey resKype, string name, bool is3DSound = false)
+        ulong PlaySE_Impl(ResKey resKey, string name, bool is3DSound = false)
         {
             if (IsAbleToPlay(name))
             {
-                AudioClip clip = CoreContext.ResourceMgr.Load<AudioClip>(resKype, name);
+                AudioClip clip = CoreContext.ResourceMgr.Load<AudioClip>(resKey, name);
                 if (null != clip)
                 {
                     SEObject seObject = seObjectPool.Rent(seContainer);
