@@ -70,7 +70,7 @@ public class Comet : MonoBehaviour
     }
 
     // ReleaseStrongComet. 운석 파괴된 강화 운석을 최신화함.
-    public void RealeaseStrongComet(GDE_RoShamBo roShamBo)
+    public void ReleaseStrongComet(GDE_RoShamBo roShamBo)
     {
         // Shows the shield break effect; SetupComponent hides it again on the next SetData.
         FXShildBreak.SetActive(true);
@@ -86,7 +86,7 @@ public class Comet : MonoBehaviour
     }
 
     // ReleaseMultiComet. 운석 파괴된 다중 운석을 최신화함.
-    public void RealeaseMultiComet()
+    public void ReleaseMultiComet()
     {
         cometState.isMulti = false;
     }
@@ -159,7 +159,7 @@ public class Comet : MonoBehaviour
     {
         StrongShildSP.gameObject.SetActive(CometState.isStrong);
         // The sprite is cleared when not strong so no old shield image remains on a reused comet.
-        StrongShildSP.sprite = CometState.isStrong ? TSingleton<ResourceMgr>.Instance.Load<Sprite>(GameResKey.COMET_SPRITE, GetStrongShild()) : null;
+        StrongShildSP.sprite = CometState.isStrong ? TSingleton<ResourceMgr>.Instance.Load<Sprite>(GameResKey.COMET_SPRITE, GetStrongShield()) : null;
     }
 
     // SetReverseComet. 'CometState'의 반전 운석 설정함.
@@ -227,8 +227,8 @@ public class Comet : MonoBehaviour
         _ => string.Empty,
     };
 
-    // GetStrongShild. 운석의 강화 운석일 시 컴포넌트 전달함.
-    string GetStrongShild() => CometColor switch
+    // GetStrongShield. 운석의 강화 운석일 시 컴포넌트 전달함.
+    string GetStrongShield() => CometColor switch
     {
         GDE_CometColor.Green => "Comet_Img_Shild_Green",
         GDE_CometColor.Purple => "Comet_Img_Shild_Purple",

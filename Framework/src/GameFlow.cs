@@ -101,12 +101,12 @@ public class GameFlow : MonoBehaviour
                 if (leftComet.CometState.isStrong &&
                     false == rightComet.CometState.isStrong)
                 {
-                    leftComet.RealeaseMultiComet();
+                    leftComet.ReleaseMultiComet();
                 }
                 else if (rightComet.CometState.isStrong &&
                     false == leftComet.CometState.isStrong)
                 {
-                    rightComet.RealeaseMultiComet();
+                    rightComet.ReleaseMultiComet();
                 }
 
                 TInstance<ObjectControl>.Get().ReturnSparkEffect();
@@ -139,7 +139,7 @@ public class GameFlow : MonoBehaviour
             {
                 // Upper bound excluded, so the new move is one of the values 0, 1 or 2.
                 GDE_RoShamBo newRoshamBo = (GDE_RoShamBo)GameFormula.GetRandomValue(0, 3);
-                comet.RealeaseStrongComet(newRoshamBo);
+                comet.ReleaseStrongComet(newRoshamBo);
             }
             else
             {
@@ -162,9 +162,9 @@ public class GameFlow : MonoBehaviour
                     TInstance<UserInfo>.Get().Score += totalScore;
                 }
 
-                TInstance<UserInfo>.Get().DestoryCount += DefineLib.ONE;
+                TInstance<UserInfo>.Get().DestroyCount += DefineLib.ONE;
                 // Normal mode goes to the next stage, challenge mode ends with CLEAR.
-                if (true == CheckStageClaer())
+                if (true == CheckStageClear())
                 {
                     if (GDE_GameMode.NORMAL == TInstance<UserInfo>.Get().GameMode)
                     {
@@ -182,14 +182,14 @@ public class GameFlow : MonoBehaviour
     /// <summary>
     /// False when no stage data is found, so a missing row never clears the stage.
     /// </summary>
-    private bool CheckStageClaer()
+    private bool CheckStageClear()
     {
         if (GDE_GameMode.NORMAL == TInstance<UserInfo>.Get().GameMode)
         {
             var normalData = GameDBMgr.Data.FindNormalMode(TInstance<UserInfo>.Get().Stage);
             if (null != normalData)
             {
-                return TInstance<UserInfo>.Get().DestoryCount >= normalData.ClearParam;
+                return TInstance<UserInfo>.Get().DestroyCount >= normalData.ClearParam;
             }
         }
         else if (GDE_GameMode.CHALLENGE == TInstance<UserInfo>.Get().GameMode)
@@ -207,7 +207,7 @@ public class GameFlow : MonoBehaviour
 
                     case GDE_ClearType.COMET:
                         {
-                            return TInstance<UserInfo>.Get().DestoryCount >= challengeData.ClearParam;
+                            return TInstance<UserInfo>.Get().DestroyCount >= challengeData.ClearParam;
                         }
 
                     // TIME challenges clear on the first hit after ElapsedTime reaches the target,
@@ -446,7 +446,7 @@ public class GameFlow : MonoBehaviour
         {
             yield return new WaitForSeconds(respawnTime);
 
-            DefineLib.Side comatSide = DefineLib.Side.NONE;
+            DefineLib.Side cometSide = DefineLib.Side.NONE;
 
             if (true == GameFormula.CheckMultiComet(multiProb))
             {
@@ -457,8 +457,8 @@ public class GameFlow : MonoBehaviour
             else
             {
                 // The upper bound is one past RIGHT, so LEFT and RIGHT can both be chosen.
-                comatSide = (DefineLib.Side)GameFormula.GetRandomValue((int)DefineLib.Side.Left, (int)DefineLib.Side.RIGHT + 1);
-                TInstance<ObjectControl>.Get().RespawnComet(comatSide, GameState, false);
+                cometSide = (DefineLib.Side)GameFormula.GetRandomValue((int)DefineLib.Side.Left, (int)DefineLib.Side.RIGHT + 1);
+                TInstance<ObjectControl>.Get().RespawnComet(cometSide, GameState, false);
             }
         }
     }
@@ -504,7 +504,7 @@ public class GameFlow : MonoBehaviour
     {
         // Counters restart for the new stage before Stage is increased.
         TInstance<UserInfo>.Get().RespawnCount = DefineLib.ZERO;
-        TInstance<UserInfo>.Get().DestoryCount = DefineLib.ZERO;
+        TInstance<UserInfo>.Get().DestroyCount = DefineLib.ZERO;
 
         StopAllCoroutines();
         TInstance<ObjectControl>.Get().Clear();
@@ -538,7 +538,7 @@ public class GameFlow : MonoBehaviour
         Time.timeScale = Convert.ToSingle(DefineLib.ONE) * 0.05f;
         // Success is recorded right away, before the effects, so leaving the state early still
         // keeps it.
-        TInstance<UserInfo>.Get().SetChallengeStageSuccress(TInstance<UserInfo>.Get().ChallengeType, TInstance<UserInfo>.Get().ChallengeStage);
+        TInstance<UserInfo>.Get().SetChallengeStageSuccess(TInstance<UserInfo>.Get().ChallengeType, TInstance<UserInfo>.Get().ChallengeStage);
 
         StartCoroutine(OnCometAllExplosion());
     }
@@ -643,7 +643,7 @@ public class GameFlow : MonoBehaviour
         // Counters reset so the revived run starts a fresh spawn cycle; Score and Combo are left
         // as they are.
         TInstance<UserInfo>.Get().RespawnCount = DefineLib.ZERO;
-        TInstance<UserInfo>.Get().DestoryCount = DefineLib.ZERO;
+        TInstance<UserInfo>.Get().DestroyCount = DefineLib.ZERO;
         TInstance<UserInfo>.Get().IsRevived = true;
         // The ship and interceptors went with the explosion; a revive brings them back.
         TInstance<ObjectControl>.Get().SetSpaceShip(true);
@@ -659,7 +659,7 @@ public class GameFlow : MonoBehaviour
         // Star is taken here with no balance check, so the caller must check it first.
         TInstance<UserInfo>.Get().Star -= DefineLib.REVIVE_THE_GAME_NEEDED_STAR;
         TInstance<UserInfo>.Get().RespawnCount = DefineLib.ZERO;
-        TInstance<UserInfo>.Get().DestoryCount = DefineLib.ZERO;
+        TInstance<UserInfo>.Get().DestroyCount = DefineLib.ZERO;
         TInstance<UserInfo>.Get().IsRevived = true;
         // The ship and interceptors went with the explosion; a revive brings them back.
         TInstance<ObjectControl>.Get().SetSpaceShip(true);

@@ -72,9 +72,9 @@ public class Interceptor : MonoBehaviour
     /// </summary>
     public static Interceptor CreateInstance(Transform parent)
     {
-        GameObject prefeb = TSingleton<ResourceMgr>.Instance.Load<GameObject>(GameResKey.INTERCEPTOR_PREFAB, "Interceptor");
+        GameObject prefab = TSingleton<ResourceMgr>.Instance.Load<GameObject>(GameResKey.INTERCEPTOR_PREFAB, "Interceptor");
 
-        GameObject instance = Instantiate(prefeb) as GameObject;
+        GameObject instance = Instantiate(prefab) as GameObject;
 
         instance.transform.SetParent(parent);
         instance.transform.localScale = Vector3.one;

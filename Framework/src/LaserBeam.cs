@@ -18,8 +18,8 @@ public class LaserBeam : MonoBehaviour
     {
         if (PlayerPrefs.HasKey("InUseLaserBeamID"))
         {
-            int interceptorId = PlayerPrefs.GetInt("InUseLaserBeamID");
-            GDS_LaserBeam laserbeam_GDS = Framework.Manager.GameData.GameDBMgr.Data.FindLaserBeam(interceptorId);
+            int laserBeamId = PlayerPrefs.GetInt("InUseLaserBeamID");
+            GDS_LaserBeam laserbeam_GDS = Framework.Manager.GameData.GameDBMgr.Data.FindLaserBeam(laserBeamId);
             if (laserbeam_GDS != null)
             {
                 LaserBeamSP.sprite = TSingleton<ResourceMgr>.Instance.Load<Sprite>(GameResKey.LASERBEAM_SPRITE, laserbeam_GDS.ImagePath);
@@ -37,9 +37,9 @@ public class LaserBeam : MonoBehaviour
     /// </summary>
     public static LaserBeam CreateInstance()
     {
-        GameObject prefeb = TSingleton<ResourceMgr>.Instance.Load<GameObject>(GameResKey.LASERBEAM_PREFAB, "LaserBeam");
+        GameObject prefab = TSingleton<ResourceMgr>.Instance.Load<GameObject>(GameResKey.LASERBEAM_PREFAB, "LaserBeam");
 
-        GameObject instance = Instantiate(prefeb) as GameObject;
+        GameObject instance = Instantiate(prefab) as GameObject;
         instance.transform.localScale = Vector3.one;
         instance.transform.localPosition = Vector3.zero;
         instance.transform.localRotation = Quaternion.identity;

@@ -81,7 +81,7 @@ public class ObjectControl : TInstance<ObjectControl>
 
     private void InitSpaceMap()
     {
-        spaceMap = SpaceMap.CreatePrefebs(this.transform);
+        spaceMap = SpaceMap.CreateInstance(this.transform);
     }
 
     public void SetSpaceMap()
@@ -119,10 +119,10 @@ public class ObjectControl : TInstance<ObjectControl>
     /// Position is copied from the ship at call time, and a later move of the ship does not affect
     /// it.
     /// </summary>
-    public void OnSpaceShipExplosion(EventHandlerParam_Empty onSpaceshipDestory, EventHandlerParam_Empty onSpaceshipExplosionComplete)
+    public void OnSpaceShipExplosion(EventHandlerParam_Empty onSpaceshipDestroy, EventHandlerParam_Empty onSpaceshipExplosionComplete)
     {
         spaceshipExplosion.transform.position = spaceShip.transform.position;
-        spaceshipExplosion.OnSpaceShipDestory = onSpaceshipDestory;
+        spaceshipExplosion.OnSpaceShipDestroy = onSpaceshipDestroy;
         spaceshipExplosion.gameObject.SetActive(true);
 
         StartCoroutine(OnSpaceShipExplosionComplete(spaceshipExplosion, spaceshipExplosion.RunTime, onSpaceshipExplosionComplete));
@@ -237,7 +237,7 @@ public class ObjectControl : TInstance<ObjectControl>
         // Can only force isReverse on, and never clears a rolled reverse.
         ReverseCometAppear(ref cometstate);
 
-        // Any special flag makes the comet SP; only a comet with none is NOMAL.
+        // Any special flag makes the comet Strong; only a comet with none is Normal.
         GDE_CometType cometType = (cometstate.isHidden || cometstate.isRotate || cometstate.isReverse || cometstate.isStrong) ? GDE_CometType.Strong : GDE_CometType.Normal;
         GDE_CometColor cometColor = (GDE_CometColor)GameFormula.GetRandomValue(1, 4);
         GDE_RoShamBo cometShape = (GDE_RoShamBo)GameFormula.GetRandomValue(0, 3);
@@ -370,10 +370,10 @@ public class ObjectControl : TInstance<ObjectControl>
             sparkeffect.gameObject.SetActive(true);
             // On devices where Define.IsS8() is true, X is scaled to 0.9.
             sparkeffect.transform.localScale = Define.IsS8() ? new Vector3(0.9f, 1f, 1f) : Vector3.one;
-            sparkeffect.transform.position = TInstance<GameCamera>.Get().Cam.ViewportToWorldPoint(Define.SPART_EFFECT_RESPAWN_POSITION);
+            sparkeffect.transform.position = TInstance<GameCamera>.Get().Cam.ViewportToWorldPoint(Define.SPARK_EFFECT_RESPAWN_POSITION);
 
             float cometMoveTime = GameFormula.GetCometVelocity(DefineLib.DEFAULT_PERIOD_COMET_REACH_GOAL, GetCometSpeed());
-            Vector3 boosterPosition = TInstance<GameCamera>.Get().Cam.ViewportToWorldPoint(Define.SPART_EFFECT_GOAL_POSITION);
+            Vector3 boosterPosition = TInstance<GameCamera>.Get().Cam.ViewportToWorldPoint(Define.SPARK_EFFECT_GOAL_POSITION);
             sparkeffect.gameObject.transform.DOMove(boosterPosition, cometMoveTime).SetEase(Ease.Linear);
 
             sparkeffectQueue.Enqueue(sparkeffect);

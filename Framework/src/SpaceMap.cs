@@ -45,11 +45,11 @@ public class SpaceMap : MonoBehaviour
     /// <summary>
     /// Unlike the other factories this leaves the instance active.
     /// </summary>
-    public static SpaceMap CreatePrefebs(Transform parent)
+    public static SpaceMap CreateInstance(Transform parent)
     {
-        GameObject prefeb = TSingleton<ResourceMgr>.Instance.Load<GameObject>(GameResKey.SPACEMAP_PREFAB, "SpaceMap");
+        GameObject prefab = TSingleton<ResourceMgr>.Instance.Load<GameObject>(GameResKey.SPACEMAP_PREFAB, "SpaceMap");
 
-        GameObject instance = Instantiate(prefeb) as GameObject;
+        GameObject instance = Instantiate(prefab) as GameObject;
 
         instance.transform.SetParent(parent);
         instance.transform.localScale = Vector3.one;

@@ -3,13 +3,13 @@ using Framework.Manager.Resource;
 using UnityEngine;
 
 /// <summary>
-/// Ship explosion effect that raises OnSpaceShipDestory partway through its animation, before the
+/// Ship explosion effect that raises OnSpaceShipDestroy partway through its animation, before the
 /// clip ends.
 /// </summary>
 public class SpaceShipExplosion : MonoBehaviour
 {
     public float RunTime { get; private set; }
-    public EventHandlerParam_Empty OnSpaceShipDestory { get; set; }
+    public EventHandlerParam_Empty OnSpaceShipDestroy { get; set; }
 
     void Awake()
     {
@@ -27,9 +27,9 @@ public class SpaceShipExplosion : MonoBehaviour
     {
         // Called from an animation event on the clip; the null check lets the effect play with no
         // listener attached.
-        if (null != OnSpaceShipDestory)
+        if (null != OnSpaceShipDestroy)
         {
-            OnSpaceShipDestory();
+            OnSpaceShipDestroy();
         }
     }
 

@@ -321,7 +321,7 @@ public class Tutorial : MonoBehaviour
                         if (target.CometState.isStrong)
                         {
                             TutorialUI.SetRingEffect(DefineLib.Side.Left, Common.GameData.GDE_RoShamBo.Scissor);
-                            target.RealeaseStrongComet(Common.GameData.GDE_RoShamBo.Paper);
+                            target.ReleaseStrongComet(Common.GameData.GDE_RoShamBo.Paper);
 
                             laserBeam.gameObject.SetActive(false);
 

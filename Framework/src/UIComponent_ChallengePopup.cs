@@ -48,7 +48,7 @@ public class UIComponent_ChallengePopup : MonoBehaviour
     /// Overshoots to 1.1, then shrinks to 0.9 before the callback runs. The object is not
     /// deactivated here; callers do that inside the callback.
     /// </summary>
-    public void HidePoupWindow(TweenCallback callback)
+    public void HidePopupWindow(TweenCallback callback)
     {
         Sequence seq = DOTween.Sequence();
         seq.Append(transform.DOScale(1.1f, 0.1f));
@@ -152,7 +152,7 @@ public class UIComponent_ChallengePopup : MonoBehaviour
 
             // The state change waits until the 0.2-second hide tween ends, and the popup is
             // deactivated first.
-            HidePoupWindow(() => 
+            HidePopupWindow(() => 
             {
                 // 비활성화 설정...
                 gameObject.SetActive(false);
@@ -168,7 +168,7 @@ public class UIComponent_ChallengePopup : MonoBehaviour
         // 사운드 재생...
         TSingleton<SoundMgr>.Instance.PlaySE(FrameworkResKey.SOUND_SE, "POPUP_BUTTON_02");
 
-        HidePoupWindow(() => 
+        HidePopupWindow(() => 
         {
             // 비활성화 설정...
             gameObject.SetActive(false);

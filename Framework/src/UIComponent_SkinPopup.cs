@@ -57,7 +57,7 @@ public class UIComponent_SkinPopup : MonoBehaviour
     /// The callback runs only after both scale steps, about 0.2 seconds, so callers deactivate the
     /// object after the animation rather than cutting it off.
     /// </summary>
-    public void HidePoupWindow(TweenCallback callback)
+    public void HidePopupWindow(TweenCallback callback)
     {
         Sequence sequence = DOTween.Sequence();
         sequence.Append(transform.DOScale(1.1f, 0.1f));
@@ -289,7 +289,7 @@ public class UIComponent_SkinPopup : MonoBehaviour
     {
         TSingleton<SoundMgr>.Instance.PlaySE(FrameworkResKey.SOUND_SE, "POPUP_BUTTON_02");
 
-        HidePoupWindow(() =>
+        HidePopupWindow(() =>
         {
             gameObject.SetActive(false);
         });
@@ -299,7 +299,7 @@ public class UIComponent_SkinPopup : MonoBehaviour
     {
         TSingleton<SoundMgr>.Instance.PlaySE(FrameworkResKey.SOUND_SE, "POPUP_BUTTON_02");
 
-        HidePoupWindow(() =>
+        HidePopupWindow(() =>
         {
             gameObject.SetActive(false);
         });
@@ -333,7 +333,7 @@ public class UIComponent_SkinPopup : MonoBehaviour
 
             TSingleton<SoundMgr>.Instance.PlaySE(FrameworkResKey.SOUND_SE, "POPUP_BUTTON_01");
 
-            HidePoupWindow(() =>
+            HidePopupWindow(() =>
             {
                 gameObject.SetActive(false);
             });
@@ -346,7 +346,7 @@ public class UIComponent_SkinPopup : MonoBehaviour
             // Without enough stars nothing is saved or deducted. The window closes, switches to
             // the not-enough-stars panel and opens again, and the next SetData brings back the
             // skin panel.
-            HidePoupWindow(() =>
+            HidePopupWindow(() =>
             {
                 gameObject.SetActive(false);
                 NotStarPanel.SetActive(true);

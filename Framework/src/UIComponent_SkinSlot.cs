@@ -47,15 +47,12 @@ public class UIComponent_SkinSlot : MonoBehaviour
         InUseSkin.SetActive(false);
     }
 
-    /// <summary>
-    /// The parameter shares its name with the field, so the field is set through this.
-    /// </summary>
-    public void SetData(int skinID, GDE_SkinCategory skinCategory, EventHandlerParam_Int OnShowSkinPopupWindow, EventHandlerParam_Empty onReleaseAllSkinSlot)
+    public void SetData(int skinID, GDE_SkinCategory skinCategory, EventHandlerParam_Int onShowSkinPopupWindow, EventHandlerParam_Empty onReleaseAllSkinSlot)
     {
         SkinID = skinID;
         SkinCategory = skinCategory;
 
-        this.OnShowSkinPopupWindow = OnShowSkinPopupWindow;
+        OnShowSkinPopupWindow = onShowSkinPopupWindow;
         OnReleaseAllSkinSlot = onReleaseAllSkinSlot;
 
         SetupComponent();
@@ -131,7 +128,7 @@ public class UIComponent_SkinSlot : MonoBehaviour
             // it is never overwritten here.
             if (spaceShip.RewardType != GDE_RewardType.Star)
             {
-                PlayerPrefs.SetInt(Define.PLAYER_PREFS_KEY_SPACE_SHIP_ACQUIRE_LIST[SkinID], Convert.ToInt32(SetAcquireSkin(spaceShip.RewardType, spaceShip.Param)));
+                PlayerPrefs.SetInt(Define.PLAYER_PREFS_KEY_SPACE_SHIP_ACQUIRE_LIST[SkinID], Convert.ToInt32(CanAcquireSkin(spaceShip.RewardType, spaceShip.Param)));
             }
 
             // Read back from PlayerPrefs rather than the computed value, so star looks use their
@@ -170,7 +167,7 @@ public class UIComponent_SkinSlot : MonoBehaviour
         {
             if (laserBeam.RewardType != GDE_RewardType.Star)
             {
-                PlayerPrefs.SetInt(Define.PLAYER_PREFS_KEY_LASER_BEAM_ACQUIRE_LIST[SkinID], Convert.ToInt32(SetAcquireSkin(laserBeam.RewardType, laserBeam.Param)));
+                PlayerPrefs.SetInt(Define.PLAYER_PREFS_KEY_LASER_BEAM_ACQUIRE_LIST[SkinID], Convert.ToInt32(CanAcquireSkin(laserBeam.RewardType, laserBeam.Param)));
             }
 
             bool isAcquire = Convert.ToBoolean(PlayerPrefs.GetInt(Define.PLAYER_PREFS_KEY_LASER_BEAM_ACQUIRE_LIST[SkinID]));
@@ -207,7 +204,7 @@ public class UIComponent_SkinSlot : MonoBehaviour
         {
             if (interceptor.RewardType != GDE_RewardType.Star)
             {
-                PlayerPrefs.SetInt(Define.PLAYER_PREFS_KEY_INTERCEPTOR_ACQUIRE_LIST[SkinID], Convert.ToInt32(SetAcquireSkin(interceptor.RewardType, interceptor.Param)));
+                PlayerPrefs.SetInt(Define.PLAYER_PREFS_KEY_INTERCEPTOR_ACQUIRE_LIST[SkinID], Convert.ToInt32(CanAcquireSkin(interceptor.RewardType, interceptor.Param)));
             }
 
             bool isAcquire = Convert.ToBoolean(PlayerPrefs.GetInt(Define.PLAYER_PREFS_KEY_INTERCEPTOR_ACQUIRE_LIST[SkinID]));
@@ -266,10 +263,10 @@ public class UIComponent_SkinSlot : MonoBehaviour
     }
 
     /// <summary>
-    /// Despite its name this only computes whether the unlock condition is met; the caller stores
-    /// the result. Default looks are always unlocked; Star and unknown types return false here.
+    /// Whether the unlock condition is met; the caller stores the result. Default looks are always
+    /// unlocked; Star and unknown types return false here.
     /// </summary>
-    private bool SetAcquireSkin(GDE_RewardType rewardType, int param)
+    private bool CanAcquireSkin(GDE_RewardType rewardType, int param)
     {
         switch (rewardType)
         {

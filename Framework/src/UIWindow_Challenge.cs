@@ -61,7 +61,7 @@ public class UIWindow_Challenge : WindowBase
         // screen when no popup is shown.
         if(challengePopupWindow.gameObject.activeInHierarchy)
         {
-            challengePopupWindow.HidePoupWindow(delegate()
+            challengePopupWindow.HidePopupWindow(delegate()
             {
                 challengePopupWindow.gameObject.SetActive(false);
             });

@@ -43,7 +43,7 @@ public class UIWindow_GamePlay : WindowBase
     private bool isJoypadEnable = true;
     private float clearParam = 0.0f;
     private Vector3 beforeLeftTouchPos = Vector3.zero;
-    private Vector3 beforeRighTouchtPos = Vector3.zero;
+    private Vector3 beforeRightTouchPos = Vector3.zero;
     private GDE_ClearType clearType = GDE_ClearType.STAGE_LEVEL;
 
     void Update()
@@ -64,7 +64,7 @@ public class UIWindow_GamePlay : WindowBase
                     ChallengeText.text = TSingleton<LocalizationMgr>.Instance.GetLocalizeStr("LOCALIZATION_SLASH", TInstance<UserInfo>.Get().Combo.ToString(), clearParam.ToString());
                     break;
                 case GDE_ClearType.COMET:
-                    ChallengeText.text = TSingleton<LocalizationMgr>.Instance.GetLocalizeStr("LOCALIZATION_SLASH", TInstance<UserInfo>.Get().DestoryCount.ToString(), clearParam.ToString());
+                    ChallengeText.text = TSingleton<LocalizationMgr>.Instance.GetLocalizeStr("LOCALIZATION_SLASH", TInstance<UserInfo>.Get().DestroyCount.ToString(), clearParam.ToString());
                     break;
                 case GDE_ClearType.ENDURE:
                     // In TIMER mode clearParam is the seconds left, counted down here. Nothing
@@ -158,11 +158,11 @@ public class UIWindow_GamePlay : WindowBase
         }
     }
 
-    private void CheckMultiCometRoShamBo(GDE_RoShamBo leftPSB, GDE_RoShamBo rightRSB)
+    private void CheckMultiCometRoShamBo(GDE_RoShamBo leftRSB, GDE_RoShamBo rightRSB)
     {
         if (OnMultiCometRoShamBoResult != null)
         {
-            if (OnMultiCometRoShamBoResult(leftPSB, rightRSB) == true)
+            if (OnMultiCometRoShamBoResult(leftRSB, rightRSB) == true)
             {
                 WinRoShamBo();
             }
@@ -248,14 +248,14 @@ public class UIWindow_GamePlay : WindowBase
         }
         
         // When the next comet needs both hands, the press is paired with a right-button touch that
-        // is still held. beforeRighTouchtPos holds that touch and is zeroed on pointer-up.
+        // is still held. beforeRightTouchPos holds that touch and is zeroed on pointer-up.
         if (OnCheckNextMultiComet((DefineLib.Side)((int)DefineLib.Side.Left)) == true)
         {
             // Index i of RightRPS_RT doubles as the GDE_RoShamBo value. The array order must
             // therefore match the enum order.
             for (int i = 0; i < RightRPS_RT.Length; ++i)
             {
-                if (RectTransformUtility.RectangleContainsScreenPoint(RightRPS_RT[i], beforeRighTouchtPos, TInstance<WindowMgr>.Get().UICamera) == true)
+                if (RectTransformUtility.RectangleContainsScreenPoint(RightRPS_RT[i], beforeRightTouchPos, TInstance<WindowMgr>.Get().UICamera) == true)
                 {
                     CheckMultiCometRoShamBo((GDE_RoShamBo)leftRoShamBo, (GDE_RoShamBo)i);
                     // A matched pair cancels the pending MultipleTouchWaitTime, so it cannot
@@ -307,7 +307,7 @@ public class UIWindow_GamePlay : WindowBase
 
             Invoke("MultipleTouchWaitTime", DefineLib.MULTI_TOUCH_WAIT_TIME);
 
-            this.beforeRighTouchtPos = Input.mousePosition;
+            this.beforeRightTouchPos = Input.mousePosition;
             this.isOneTouching = true;
         }
         else
@@ -318,7 +318,7 @@ public class UIWindow_GamePlay : WindowBase
 
     public void OnPointerUp_RightRoShamBo()
     {
-        beforeRighTouchtPos = Vector3.zero;
+        beforeRightTouchPos = Vector3.zero;
     }
     #endregion
 }

@@ -40,7 +40,7 @@ public class UIWindow_SkinCollect : WindowBase
         // showing.
         if (skinPopupWindow.gameObject.activeInHierarchy == true)
         {
-            skinPopupWindow.HidePoupWindow(
+            skinPopupWindow.HidePopupWindow(
                 () =>
                 {
                     skinPopupWindow.gameObject.SetActive(false);
@@ -79,7 +79,7 @@ public class UIWindow_SkinCollect : WindowBase
 
         StarText.text = TInstance<UserInfo>.Get().Star.ToString();
         AmountText.text = TSingleton<LocalizationMgr>.Instance.GetLocalizeStr("LOCALIZATION_SLASH",
-                GeNumberSkinAcquired().ToString(), 9.ToString());
+                GetNumberSkinAcquired().ToString(), 9.ToString());
     }
 
     private void ReleaseAllSkinSlot()
@@ -101,7 +101,7 @@ public class UIWindow_SkinCollect : WindowBase
     {        
         StarText.text = TInstance<UserInfo>.Get().Star.ToString();
         AmountText.text = TSingleton<LocalizationMgr>.Instance.GetLocalizeStr("LOCALIZATION_SLASH",
-                GeNumberSkinAcquired().ToString(), 9.ToString());
+                GetNumberSkinAcquired().ToString(), 9.ToString());
         // skinID is 1-based, so it maps back to slot skinID - 1.
         skinSlotList[skinID - 1].OnSkinPurchaseCompleted();    
     }
@@ -118,7 +118,7 @@ public class UIWindow_SkinCollect : WindowBase
             {                
                 skinSlotList[i].SetData(i + 1, currentSkinCategory, ShowSkinPopupWindow, ReleaseAllSkinSlot);
                 AmountText.text = TSingleton<LocalizationMgr>.Instance.GetLocalizeStr("LOCALIZATION_SLASH",
-                GeNumberSkinAcquired().ToString(), 9.ToString());
+                GetNumberSkinAcquired().ToString(), 9.ToString());
             }
         }        
     }
@@ -139,7 +139,7 @@ public class UIWindow_SkinCollect : WindowBase
         }
     }
 
-    private int GeNumberSkinAcquired()
+    private int GetNumberSkinAcquired()
     {
         int nCount = 0;
 

@@ -12,11 +12,7 @@ public class User
     public int Score { get; set; }
     public int Combo { get; set; }
     public int RespawnCount { get; set; }
-    /// <summary>
-    /// Spelled "Destory" as declared; renaming breaks callers and any serialization keyed on this
-    /// name.
-    /// </summary>
-    public int DestoryCount { get; set; }
+    public int DestroyCount { get; set; }
     public int ReverseCount { get; set; }
     public bool IsRevived { get; set; }
     public float ElapsedTime { get; set; }

@@ -63,10 +63,10 @@ public class UserInfo : TInstance<UserInfo>
         set { user.RespawnCount = value; }
     }
 
-    public int DestoryCount
+    public int DestroyCount
     {
-        get { return user.DestoryCount; }
-        set { user.DestoryCount = value; }
+        get { return user.DestroyCount; }
+        set { user.DestroyCount = value; }
     }
 
     public int ReverseCount
@@ -110,7 +110,7 @@ public class UserInfo : TInstance<UserInfo>
     /// missing key leaves the call with no effect. stageID must be a valid index into the clear
     /// list for that type.
     /// </summary>
-    public void SetChallengeStageSuccress(GDE_ChallengeType challengeType, int stageID)
+    public void SetChallengeStageSuccess(GDE_ChallengeType challengeType, int stageID)
     {
         switch (challengeType)
         {
@@ -299,7 +299,7 @@ public class UserInfo : TInstance<UserInfo>
         Combo = DefineLib.ZERO;
         ElapsedTime = DefineLib.ZERO;
         RespawnCount = DefineLib.ZERO;
-        DestoryCount = DefineLib.ZERO;
+        DestroyCount = DefineLib.ZERO;
         ReverseCount = DefineLib.ZERO;
     }
 

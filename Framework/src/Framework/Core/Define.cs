@@ -144,7 +144,7 @@ namespace Framework.Core
 
         public const string PLAYER_PREFS_KEY_GIFT_BOX_STEP = "GiftBoxStep";
 
-        public const string PLAYER_PREFS_KEY_GIFR_BOX_OPEN_TIME = "GiftBoxOpenTime";
+        public const string PLAYER_PREFS_KEY_GIFT_BOX_OPEN_TIME = "GiftBoxOpenTime";
 
         public const string PLAYER_PREFS_KEY_LAST_CONNECTION_DATE = "LastConnectionDate";
 
@@ -204,11 +204,11 @@ namespace Framework.Core
 
         public readonly static Vector3 RIGHT_COMET_STOP_POSITION = new Vector3(0.75f, 0.65f, 10f);
 
-        public readonly static Vector3 SPART_EFFECT_RESPAWN_POSITION = new Vector3(0.5f, 1f, 10f);
+        public readonly static Vector3 SPARK_EFFECT_RESPAWN_POSITION = new Vector3(0.5f, 1f, 10f);
 
-		public readonly static Vector3 SPART_EFFECT_GOAL_POSITION = new Vector3(0.5f, 0.3f, 10f);
+		public readonly static Vector3 SPARK_EFFECT_GOAL_POSITION = new Vector3(0.5f, 0.3f, 10f);
 
-		public readonly static Vector3 SPART_EFFECT_STOP_POSITION = new Vector3(0.5f, 0.65f, 10f);
+		public readonly static Vector3 SPARK_EFFECT_STOP_POSITION = new Vector3(0.5f, 0.65f, 10f);
 
         /// <summary>
         /// Four quarter-turn steps; the clockwise set counts down from 270 to 0 while the
