@@ -59,8 +59,7 @@ public class CometExplosion : MonoBehaviour
             int id = PlayerPrefs.GetInt("InUseLaserBeamID");
             // Single-digit zero padding: id 3, index 2 gives "..._Explosion03_02"; an id of 10 or
             // more gives "...Explosion010_02".
-            string fileName = string.Format("Effect_Img_Comet_Explosion0{0}_0{1}", id, index);
-            return fileName;
+            return string.Format("Effect_Img_Comet_Explosion0{0}_0{1}", id, index);
         }
 
         return string.Empty;

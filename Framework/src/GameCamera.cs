@@ -14,7 +14,7 @@ public class GameCamera : TInstance<GameCamera>
     {
         get => Cam.orthographicSize;
         // Any requested size is clamped into 5.5 to 8, e.g. 4 becomes 5.5 and 10 becomes 8.
-        protected set => Cam.orthographicSize = Mathf.Clamp(value, 5.5f, 8f); // 최대 및 최소 orthographicSize 설정
+        protected set => Cam.orthographicSize = Mathf.Clamp(value, Define.GAME_CAMERA_MIN_ORTHOGRAPHIC_SIZE, Define.GAME_CAMERA_MAX_ORTHOGRAPHIC_SIZE); // 최대 및 최소 orthographicSize 설정
     }
 
     Vector3 originPos = new Vector3();
@@ -29,8 +29,6 @@ public class GameCamera : TInstance<GameCamera>
 
     public IEnumerator Shake(float amount, float duration)
     {
-        // This flag only toggles each frame and is not read.
-        bool id = false;
         float timer = 0;
 
         // The loop runs while timer <= duration, so a duration of zero still jitters for one
@@ -41,7 +39,6 @@ public class GameCamera : TInstance<GameCamera>
             // position.
             transform.localPosition = Random.onUnitSphere * amount + originPos;
             timer += Time.deltaTime;
-            id = id ? false : true;
             yield return null;
         }
         transform.localPosition = originPos;
@@ -55,7 +52,7 @@ public class GameCamera : TInstance<GameCamera>
         {
             GameObject cameraObject = new("[GAME_CAMERA]");
 
-            cameraObject.transform.position = new Vector3(0, 0, -10);
+            cameraObject.transform.position = new Vector3(0, 0, Define.GAME_CAMERA_POS_Z);
             // The MainCamera tag makes Camera.main find this object on later calls.
             cameraObject.tag = "MainCamera";
 
@@ -64,8 +61,8 @@ public class GameCamera : TInstance<GameCamera>
             cam.clearFlags = CameraClearFlags.SolidColor;
             cam.backgroundColor = Color.black;
             cam.orthographic = true;
-            cam.orthographicSize = 5f;
-            cam.depth = -1;
+            cam.orthographicSize = Define.GAME_CAMERA_DEFAULT_ORTHOGRAPHIC_SIZE;
+            cam.depth = Define.GAME_CAMERA_DEPTH;
             // Only the Default and Comet layers are drawn by this camera.
             cam.cullingMask = LayerMask.GetMask("Default", "Comet"); 
 

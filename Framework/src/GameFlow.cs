@@ -535,7 +535,7 @@ public class GameFlow : MonoBehaviour
 
         // Slow motion at 0.05 speed; the 0.05 s scaled wait afterwards lasts about 1 s of real
         // time.
-        Time.timeScale = Convert.ToSingle(DefineLib.ONE) * 0.05f;
+        Time.timeScale = DefineLib.ONE * 0.05f;
         // Success is recorded right away, before the effects, so leaving the state early still
         // keeps it.
         TInstance<UserInfo>.Get().SetChallengeStageSuccess(TInstance<UserInfo>.Get().ChallengeType, TInstance<UserInfo>.Get().ChallengeStage);
@@ -557,7 +557,7 @@ public class GameFlow : MonoBehaviour
         yield return new WaitForSeconds(0.05f);
         // Normal speed must come back before the next state; a coroutine stopped before this point
         // would keep time slowed.
-        Time.timeScale = Convert.ToSingle(DefineLib.ONE);
+        Time.timeScale = DefineLib.ONE;
         TInstance<ObjectControl>.Get().OnCometAllExplosion();
         StartCoroutine(ChallengeCompleted());
     }

@@ -209,17 +209,10 @@ public class GameUI : TInstance<GameUI>
         }
     }
 
-    /// <summary>
-    /// This cast targets UIWindow_GameResult, and the value is never used; only the hide call has
-    /// an effect.
-    /// </summary>
     public void GameUI_HideChallengeCompleted()
     {
         if (null != TInstance<WindowMgr>.Get().GetWindow(GameWinKey.UIWindow_ChallengeCompleted))
         {
-            // 데이터 가져오기...
-            UIWindow_GameResult window = TInstance<WindowMgr>.Get().GetWindow(GameWinKey.UIWindow_ChallengeCompleted) as UIWindow_GameResult;
-
             // 윈도우 감춰주기...
             TInstance<WindowMgr>.Get().HideWindow(GameWinKey.UIWindow_ChallengeCompleted, isImmediate: true);
         }

@@ -74,7 +74,7 @@ public class Interceptor : MonoBehaviour
     {
         GameObject prefab = TSingleton<ResourceMgr>.Instance.Load<GameObject>(GameResKey.INTERCEPTOR_PREFAB, "Interceptor");
 
-        GameObject instance = Instantiate(prefab) as GameObject;
+        GameObject instance = Instantiate(prefab);
 
         instance.transform.SetParent(parent);
         instance.transform.localScale = Vector3.one;

@@ -39,7 +39,7 @@ public class LaserBeam : MonoBehaviour
     {
         GameObject prefab = TSingleton<ResourceMgr>.Instance.Load<GameObject>(GameResKey.LASERBEAM_PREFAB, "LaserBeam");
 
-        GameObject instance = Instantiate(prefab) as GameObject;
+        GameObject instance = Instantiate(prefab);
         instance.transform.localScale = Vector3.one;
         instance.transform.localPosition = Vector3.zero;
         instance.transform.localRotation = Quaternion.identity;

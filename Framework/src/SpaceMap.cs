@@ -49,7 +49,7 @@ public class SpaceMap : MonoBehaviour
     {
         GameObject prefab = TSingleton<ResourceMgr>.Instance.Load<GameObject>(GameResKey.SPACEMAP_PREFAB, "SpaceMap");
 
-        GameObject instance = Instantiate(prefab) as GameObject;
+        GameObject instance = Instantiate(prefab);
 
         instance.transform.SetParent(parent);
         instance.transform.localScale = Vector3.one;

@@ -126,7 +126,7 @@ public class UIComponent_SkinPopup : MonoBehaviour
                 // A zero target gives an empty gauge instead of dividing by zero. Progress past
                 // the target gives a fill above 1, for example 15 plays of 10 gives 1.5, which
                 // Unity clamps to a full bar.
-                GageBarFill.fillAmount = spaceShip.Param != DefineLib.ZERO ? (float)playerPrefsValue / (float)spaceShip.Param : DefineLib.ZERO;
+                GageBarFill.fillAmount = spaceShip.Param != DefineLib.ZERO ? (float)playerPrefsValue / spaceShip.Param : DefineLib.ZERO;
                 GageBarText.text = TSingleton<LocalizationMgr>.Instance.GetLocalizeStr("LOCALIZATION_SLASH", playerPrefsValue.ToString(), spaceShip.Param.ToString());
             }
         }
@@ -151,7 +151,7 @@ public class UIComponent_SkinPopup : MonoBehaviour
                 ConfirmContainer.SetActive(true);
 
                 int playerPrefsValue = ConvertRewardTypeToPlayerPrefsValue(laserBeam.RewardType);
-                GageBarFill.fillAmount = laserBeam.Param != DefineLib.ZERO ? (float)playerPrefsValue / (float)laserBeam.Param : DefineLib.ZERO;
+                GageBarFill.fillAmount = laserBeam.Param != DefineLib.ZERO ? (float)playerPrefsValue / laserBeam.Param : DefineLib.ZERO;
                 GageBarText.text = TSingleton<LocalizationMgr>.Instance.GetLocalizeStr("LOCALIZATION_SLASH", playerPrefsValue.ToString(), laserBeam.Param.ToString());
             }
         }
@@ -176,7 +176,7 @@ public class UIComponent_SkinPopup : MonoBehaviour
                 ConfirmContainer.SetActive(true);
 
                 int playerPrefsValue = ConvertRewardTypeToPlayerPrefsValue(interceptor.RewardType);
-                GageBarFill.fillAmount = interceptor.Param != DefineLib.ZERO ? (float)playerPrefsValue / (float)interceptor.Param : DefineLib.ZERO;
+                GageBarFill.fillAmount = interceptor.Param != DefineLib.ZERO ? (float)playerPrefsValue / interceptor.Param : DefineLib.ZERO;
                 GageBarText.text = TSingleton<LocalizationMgr>.Instance.GetLocalizeStr("LOCALIZATION_SLASH", playerPrefsValue.ToString(), interceptor.Param.ToString());
             }
         }

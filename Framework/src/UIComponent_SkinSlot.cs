@@ -344,7 +344,7 @@ public class UIComponent_SkinSlot : MonoBehaviour
                 break;
         }
 
-        return param != DefineLib.ZERO ? (float)playerPrefsValue / (float)param : DefineLib.ZERO;
+        return param != DefineLib.ZERO ? (float)playerPrefsValue / param : DefineLib.ZERO;
     }
     #endregion
 

@@ -110,7 +110,7 @@ public class UIWindow_Challenge : WindowBase
             int summaryCount = TInstance<UserInfo>.Get().GetChallengeStageSuccessCount(challengeType);
 
             // Set Text
-            ChallengeClearTexts[i].text = TSingleton<LocalizationMgr>.Instance.GetLocalizeStr("LOCALIZATION_SLASH", new string[]{ summaryCount.ToString(), 9.ToString() });
+            ChallengeClearTexts[i].text = TSingleton<LocalizationMgr>.Instance.GetLocalizeStr("LOCALIZATION_SLASH", new string[]{ summaryCount.ToString(), DefineLib.TOTAL_CHALLENGE_STAGE_COUNT.ToString() });
         }
 
         // Slot
@@ -210,7 +210,7 @@ public class UIWindow_Challenge : WindowBase
     {
         // The panel slides 720 units per page, so the type and the panel position must move
         // together by one step each time.
-        currentChallengeType = (GDE_ChallengeType)(currentChallengeType - 1);
+        currentChallengeType = currentChallengeType - 1;
 
         // Button off
         PrevButton.interactable = false;
@@ -219,7 +219,7 @@ public class UIWindow_Challenge : WindowBase
         NextButton.interactable = false;
 
         // Move
-        WholeChallengePanel.DOLocalMoveX(WholeChallengePanel.localPosition.x + 720f, 0.5f).SetEase(Ease.Linear).OnComplete(delegate()
+        WholeChallengePanel.DOLocalMoveX(WholeChallengePanel.localPosition.x + Define.SCREEN_WIDTH, 0.5f).SetEase(Ease.Linear).OnComplete(delegate()
         {
             // Button
             SetButtonState();
@@ -229,14 +229,14 @@ public class UIWindow_Challenge : WindowBase
     /// <summary> UI 버튼 클릭. </summary>
     public void OnBtnClick_Next()
     {
-        currentChallengeType = (GDE_ChallengeType)(currentChallengeType + 1);
+        currentChallengeType = currentChallengeType + 1;
 
         // Button off
         PrevButton.interactable = false;
         NextButton.interactable = false;
 
         // Move
-        WholeChallengePanel.DOLocalMoveX(WholeChallengePanel.localPosition.x - 720f, 0.5f).SetEase(Ease.Linear).OnComplete(delegate()
+        WholeChallengePanel.DOLocalMoveX(WholeChallengePanel.localPosition.x - Define.SCREEN_WIDTH, 0.5f).SetEase(Ease.Linear).OnComplete(delegate()
         {
             // Button
             SetButtonState();
@@ -259,7 +259,7 @@ public class UIWindow_Challenge : WindowBase
         // total.
         for(int i = 0; i < DefineLib.TOTAL_CHALLENGE_MODE_COUNT; ++i)
         {
-            for(int j = 0; j < 9; ++j)
+            for(int j = 0; j < DefineLib.TOTAL_CHALLENGE_STAGE_COUNT; ++j)
             {
                 slots.Add(UIComponent_ChallengeSlot.CreateComponent(ChallengeContainers[i]));
             }

@@ -249,7 +249,7 @@ public class UIWindow_GamePlay : WindowBase
         
         // When the next comet needs both hands, the press is paired with a right-button touch that
         // is still held. beforeRightTouchPos holds that touch and is zeroed on pointer-up.
-        if (OnCheckNextMultiComet((DefineLib.Side)((int)DefineLib.Side.Left)) == true)
+        if (OnCheckNextMultiComet(DefineLib.Side.Left) == true)
         {
             // Index i of RightRPS_RT doubles as the GDE_RoShamBo value. The array order must
             // therefore match the enum order.
@@ -275,7 +275,7 @@ public class UIWindow_GamePlay : WindowBase
         }
         else
         {
-            CheckSingleCometRoShamBoResult((DefineLib.Side)((int)DefineLib.Side.Left), (GDE_RoShamBo)leftRoShamBo);
+            CheckSingleCometRoShamBoResult(DefineLib.Side.Left, (GDE_RoShamBo)leftRoShamBo);
         }
     }
 
@@ -292,7 +292,7 @@ public class UIWindow_GamePlay : WindowBase
         }
 
         // Mirror of the left handler. LeftRPS_RT index order must match the GDE_RoShamBo order.
-        if(OnCheckNextMultiComet((DefineLib.Side)((int)DefineLib.Side.RIGHT)) == true)
+        if(OnCheckNextMultiComet(DefineLib.Side.RIGHT) == true)
         {
             for(int i=0; i<LeftRPS_RT.Length; ++i)
             {
@@ -312,7 +312,7 @@ public class UIWindow_GamePlay : WindowBase
         }
         else
         {
-            CheckSingleCometRoShamBoResult((DefineLib.Side)((int)DefineLib.Side.RIGHT), (GDE_RoShamBo)rightRoShamBo);
+            CheckSingleCometRoShamBoResult(DefineLib.Side.RIGHT, (GDE_RoShamBo)rightRoShamBo);
         }
     }
 

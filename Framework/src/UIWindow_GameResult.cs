@@ -179,8 +179,7 @@ public class UIWindow_GameResult : WindowBase
 
     private string GetSilhouette(int grade)
     {
-        string strSilhouetteID = string.Format("UI_Img_Silhouette_Grade0{0}", grade);
-        return strSilhouetteID;
+        return string.Format("UI_Img_Silhouette_Grade0{0}", grade);
     }
 
     #region ButtonEvent

@@ -79,7 +79,7 @@ public class UIWindow_SkinCollect : WindowBase
 
         StarText.text = TInstance<UserInfo>.Get().Star.ToString();
         AmountText.text = TSingleton<LocalizationMgr>.Instance.GetLocalizeStr("LOCALIZATION_SLASH",
-                GetNumberSkinAcquired().ToString(), 9.ToString());
+                GetNumberSkinAcquired().ToString(), DefineLib.TOTAL_NUMBER_BY_SKIN_TYPE.ToString());
     }
 
     private void ReleaseAllSkinSlot()
@@ -101,7 +101,7 @@ public class UIWindow_SkinCollect : WindowBase
     {        
         StarText.text = TInstance<UserInfo>.Get().Star.ToString();
         AmountText.text = TSingleton<LocalizationMgr>.Instance.GetLocalizeStr("LOCALIZATION_SLASH",
-                GetNumberSkinAcquired().ToString(), 9.ToString());
+                GetNumberSkinAcquired().ToString(), DefineLib.TOTAL_NUMBER_BY_SKIN_TYPE.ToString());
         // skinID is 1-based, so it maps back to slot skinID - 1.
         skinSlotList[skinID - 1].OnSkinPurchaseCompleted();    
     }
@@ -114,11 +114,11 @@ public class UIWindow_SkinCollect : WindowBase
         if (ToggleGroup.IsSameToggle(index, toggle))
         {
             currentSkinCategory = ConvertToggleIndexToSkinCategory(index);
-            for(int i = 0; i < 9; i++)
+            for(int i = 0; i < DefineLib.TOTAL_NUMBER_BY_SKIN_TYPE; i++)
             {                
                 skinSlotList[i].SetData(i + 1, currentSkinCategory, ShowSkinPopupWindow, ReleaseAllSkinSlot);
                 AmountText.text = TSingleton<LocalizationMgr>.Instance.GetLocalizeStr("LOCALIZATION_SLASH",
-                GetNumberSkinAcquired().ToString(), 9.ToString());
+                GetNumberSkinAcquired().ToString(), DefineLib.TOTAL_NUMBER_BY_SKIN_TYPE.ToString());
             }
         }        
     }
@@ -201,7 +201,7 @@ public class UIWindow_SkinCollect : WindowBase
     #region AttachComponent
     private void AttachComponent()
     {
-        for (int i = 0; i < 9; i++)
+        for (int i = 0; i < DefineLib.TOTAL_NUMBER_BY_SKIN_TYPE; i++)
         {
             skinSlotList.Add(UIComponent_SkinSlot.CreateComponent(SkinContainer));
         }
