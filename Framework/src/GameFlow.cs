@@ -210,7 +210,7 @@ public class GameFlow : MonoBehaviour
                             return TInstance<UserInfo>.Get().DestroyCount >= challengeData.ClearParam;
                         }
 
-                    // TIME challenges clear on the first hit after ElapsedTime reaches the target,
+                    // ENDURE challenges clear on the first hit after ElapsedTime reaches the target,
                     // not when the time itself is reached.
                     case GDE_ClearType.ENDURE:
                         {

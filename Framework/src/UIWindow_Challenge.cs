@@ -76,7 +76,7 @@ public class UIWindow_Challenge : WindowBase
     {
         AttachComponent();
 
-        // Paging starts on BLOCK, which matches screen ID 1 and the panel's first page.
+        // Paging starts on type A, which matches screen ID 1 and the panel's first page.
         currentChallengeType = GDE_ChallengeType.A;
     }
 

@@ -67,7 +67,7 @@ public class UIWindow_GamePlay : WindowBase
                     ChallengeText.text = TSingleton<LocalizationMgr>.Instance.GetLocalizeStr("LOCALIZATION_SLASH", TInstance<UserInfo>.Get().DestroyCount.ToString(), clearParam.ToString());
                     break;
                 case GDE_ClearType.ENDURE:
-                    // In TIMER mode clearParam is the seconds left, counted down here. Nothing
+                    // In ENDURE mode clearParam is the seconds left, counted down here. Nothing
                     // clamps it, so it can go below zero.
                     clearParam -= Time.deltaTime;
                     // Math.Round on a double uses banker's rounding, so 2.5 shows as 2 and 3.5

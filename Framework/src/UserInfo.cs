@@ -239,7 +239,7 @@ public class UserInfo : TInstance<UserInfo>
 
     /// <summary>
     /// Looks up the clear rule for the current ChallengeStage and ChallengeType, falling back to
-    /// None when no row matches.
+    /// STAGE_LEVEL when no row matches.
     /// </summary>
     public GDE_ClearType GetChallengeClearType()
     {
@@ -255,7 +255,7 @@ public class UserInfo : TInstance<UserInfo>
 
     /// <summary>
     /// Falls back to ZERO when no challenge row matches, the same way GetChallengeClearType falls
-    /// back to None.
+    /// back to STAGE_LEVEL.
     /// </summary>
     public int GetChallengeClearParam()
     {

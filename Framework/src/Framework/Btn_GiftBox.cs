@@ -58,7 +58,7 @@ namespace Framework
                     // 10,000,000 ticks per second, e.g. Timer 3600 adds 36,000,000,000 ticks.
                     endTimeTicks = openTimeTicks + System.TimeSpan.FromSeconds(info.Timer).Ticks;
 
-                    this.SetActive(System.DateTime.Now.Ticks >= endTimeTicks);
+                    this.SetRewardState(System.DateTime.Now.Ticks >= endTimeTicks);
                     StartCoroutine(OnProcessTimer());
                 }
             }
@@ -78,15 +78,14 @@ namespace Framework
                         yield return new WaitForSeconds(1f);
                     }
 
-                    this.SetActive(true);
+                    this.SetRewardState(true);
                 }
             }
 
             /// <summary>
-            /// This is the component's own method, not GameObject.SetActive. It swaps the icon and
-            /// shows the timer text only while not claimable.
+            /// Swaps the icon and shows the timer text only while not claimable.
             /// </summary>
-            private void SetActive(bool isReward)
+            private void SetRewardState(bool isReward)
             {
                 Icon.sprite = ResourceMgr.Instance.Load<Sprite>(GameResKey.UI_SPRITE, isReward ? GiftBoxRewardIcon : GiftBoxIcon);
                 RemainTime.gameObject.SetActive(!isReward);
@@ -111,12 +110,12 @@ namespace Framework
                         openTimeTicks = System.Convert.ToInt64(PlayerPrefs.GetString("GiftBoxOpenTime"));
                         endTimeTicks = openTimeTicks + System.TimeSpan.FromSeconds(info.Timer).Ticks;
 
-                        // The coroutine's first pass fills the timer text before SetActive(false)
+                        // The coroutine's first pass fills the timer text before SetRewardState(false)
                         // shows it.
                         StartCoroutine(OnProcessTimer());
 
                         // Clearing isReward blocks a second claim until the new timer ends.
-                        this.SetActive(false);
+                        this.SetRewardState(false);
                         TInstance<UserInfo>.Get().Star += claimed.Value;
                     }
                 }
